@@ -515,7 +515,7 @@ public class DataManager : MonoBehaviour
         }
         set
         {
-            if (value > 0 && value <= 999999999)
+            if (value >= 0 && value <= 999999999)
                 cash = value;
             else if (value > 999999999)
                 cash = 999999999;
@@ -531,7 +531,7 @@ public class DataManager : MonoBehaviour
         }
         set
         {
-            if (value > 0 && value <= 999999999)
+            if (value >= 0 && value <= 999999999)
                 gold = value;
             else if (value > 999999999)
                 gold = 999999999;

@@ -447,8 +447,8 @@ public class GameUIManager : MonoBehaviour
         {
             autoFireButtonText.color = Color.white;
 
-            // This is the seconds still remaining on the current run, measured against the stored
-            // allowance.
+            // This is the seconds still remaining on the current run; they are kept as the new
+            // stored allowance.
             autoFireDuration = autoFireStartTime - Time.time ;
 
             if (autoFireDuration > dataManager.AvailableAutofireSecAmount)
@@ -457,7 +457,7 @@ public class GameUIManager : MonoBehaviour
             }
             else
             {
-                dataManager.AvailableAutofireSecAmount -= Mathf.RoundToInt(autoFireDuration);
+                dataManager.AvailableAutofireSecAmount = Mathf.Max(0, Mathf.RoundToInt(autoFireDuration));
             }
             dataManager.SaveData();
         }

@@ -119,15 +119,15 @@ public class PlaylandManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks a prize slot from 0 to 3, rerolling until it differs from the previous pick. Each
+    /// Picks a prize slot from 0 to 4, rerolling until it differs from the previous pick. Each
     /// animation frame therefore shows a new item. It also sets prizeAmount for that slot.
     /// </summary>
     void GenerateUniqueIndex()
     {
-        index = random.Next(0, 4);
+        index = random.Next(0, 5);
         while(lastIndex == index)
         {
-            index = random.Next(0, 4);
+            index = random.Next(0, 5);
         }
 
         switch(index)

@@ -130,11 +130,11 @@ public class SelectionSceneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A completed rewarded video grants a fixed 3 gold, whatever amount TopBarManager stored.
+    /// A completed rewarded video grants the gold amount TopBarManager stored when it was offered.
     /// </summary>
     void onRewardedVideoCompleted()
     {
-        dataManager.TotalGold += 3;
+        dataManager.TotalGold += topBarManager.RewardedGoldAmoount;
         GoldAmountChanged();
         rewardedVideoPanel.SetActive(false);
     }

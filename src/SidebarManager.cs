@@ -34,6 +34,7 @@ public class SidebarManager : MonoBehaviour
     /// </summary>
     public void SetSideWeaponButton()
     {
+        selectedWeapon = dataManager.SelectedWeapon;
         for(int a = 0; a < 3; a++)
         {
             if(sideWeaponModels[a].activeSelf && (a != selectedWeapon))

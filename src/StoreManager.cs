@@ -244,7 +244,7 @@ public class StoreManager : MonoBehaviour
     /// </summary>
     void SetPurchasePanel(int index)
     {
-        for (int a = 0; a < 4; a++)
+        for (int a = 0; a < confirmPurchaseDialougeImages.Length; a++)
         {
             confirmPurchaseDialougeImages[a].SetActive(false);
         }
