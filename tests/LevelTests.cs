@@ -1,0 +1,34 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class LevelTests : Game
+    {
+        /// <summary>Job 9: the level, barrel and gun for the saved progress, the objective, then the
+        /// run to position and the first wave.</summary>
+        [Fact]
+        public void StartingALevelShowsItsObjectiveThenRunsToPositionAndSpawnsTheWave()
+        {
+            Start(0);
+            Data.CurrentLevel = 3;
+            Data.SelectedWeapon = 1;
+            Data.TutorialLevel = 1;
+            Start(2);
+
+            Assert.True(Shown("Level4(Clone)"));
+            Assert.True(Shown("Barrel4(Clone)"));
+            Assert.True(Shown("M4Image"));
+            Assert.Same(Find("M4").GetComponent<WeaponController>(), WeaponController.instance);
+            Assert.Equal("Mission 4: kill 10 enemies.", Text("DialogText"));
+
+            Click("GotItButton");
+            Engine.Run(5);
+
+            Assert.False(Shown("DialogPanel"));
+            Assert.Equal(5f, GameObject.FindGameObjectWithTag("PlayerHolder").transform.position.z, 1);
+            Assert.Equal(3, Engine.Objects.Count(go => go.activeInHierarchy && go.GetComponent<EnemyController>() != null));
+        }
+    }
+}
