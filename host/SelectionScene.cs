@@ -11,9 +11,7 @@ namespace Host
         public static void Build()
         {
             // DataManager first: other scripts read DataManager.instance when they wake.
-            DataManager data = Host.Build.Obj("DataManager", null, typeof(DataManager), typeof(AudioSource)).GetComponent<DataManager>();
-            foreach (string clip in new[] { "cashCounter", "click", "unlock", "networkError", "outOfItem", "starReward", "headShotSound" })
-                Host.Build.Set(data, clip, Host.Build.Clip(clip));
+            Host.Build.DataManager();
             Host.Build.Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
 
             // Weapon showcase model (before the swipe area: WeaponRotation.instance is set in Start)
@@ -31,7 +29,8 @@ namespace Host
             // Mission selection panel, with the prize wheel's entry and a rotating, pulsing glow
             GameObject mission = Host.Build.Panel("MissionSelectionPanel", canvas);
             mission.AddComponent<MissionSelectionManager>();
-            Host.Build.Button("WeaponSelectionButton", mission).onClick.AddListener(ssm.OnWeaponSelectionButton);
+            Button weaponSelection = Host.Build.Button("WeaponSelectionButton", mission);
+            weaponSelection.onClick.AddListener(ssm.OnWeaponSelectionButton);
             GameObject glow = Host.Build.UI("PlaylandGlow", mission, typeof(Image), typeof(CanvasGroup), typeof(UIRotation));
             Host.Build.Set<UIRotation>(glow, "transition", true);
             Button playlandButton = Host.Build.Button("PlaylandButton", mission);
@@ -99,6 +98,7 @@ namespace Host
             Button weaponBack = Host.Build.Button("WeaponBackButton", weapons);
             weaponBack.onClick.AddListener(ssm.OnWeaponSelectionButton);
             Host.Build.Set(wsm, "back_button", Host.Build.Inactive(weaponBack.gameObject));
+            weaponSelection.onClick.AddListener(wsm.OnWeaponsSelectionClicked);
             Host.Build.Set(wsm, "weapons_models", models);
             Host.Build.Set(wsm, "firepower_image_sprite", Host.Build.Sprites("firepower", "firepower_selected"));
             Host.Build.Set(wsm, "firerate_image_sprite", Host.Build.Sprites("firerate", "firerate_selected"));
@@ -157,7 +157,9 @@ namespace Host
             Host.Build.Set(wheel, "itemImage", prize);
             Host.Build.Set(wheel, "itemImageText", Host.Build.Text("PrizeAmountText", prize.gameObject));
             Host.Build.Set(wheel, "itemSprites", Host.Build.Sprites("prize_gold", "prize_cash", "prize_autofire", "prize_grenade", "prize_healthkit"));
-            Host.Build.Set(wheel, "spinEffect", Host.Build.Inactive(Host.Build.Image("SpinEffect", playland).gameObject));
+            Image effect = Host.Build.Image("SpinEffect", playland);
+            effect.sprite = Host.Build.Sprite("spin_effect");
+            Host.Build.Set(wheel, "spinEffect", Host.Build.Inactive(effect.gameObject));
             Image reward = Host.Build.Image("RewardPopup", playland);
             Host.Build.Set(wheel, "animImageText", Host.Build.Text("RewardPopupText", reward.gameObject));
             Host.Build.Set(wheel, "animImage", Host.Build.Inactive(reward.gameObject));
@@ -176,11 +178,15 @@ namespace Host
             Button wheelBack = Host.Build.Button("PlaylandBackButton", playland);
             wheelBack.onClick.AddListener(wheel.OnBack);
             Host.Build.Set(wheel, "backButton", wheelBack.gameObject);
-            Host.Build.Set(wheel, "tutorialPanel", Host.Build.Inactive(Host.Build.Image("PlaylandTutorialPanel", playland).gameObject));
-            Host.Build.Set(wheel, "backgroundFadeGameObj", Host.Build.Inactive(Host.Build.Image("TutorialBackgroundFade", playland).gameObject));
+            Image tutorialPanel = Host.Build.Image("PlaylandTutorialPanel", playland), fade = Host.Build.Image("TutorialBackgroundFade", playland);
+            tutorialPanel.sprite = Host.Build.Sprite("tutorial_panel");
+            fade.sprite = Host.Build.Sprite("background_fade");
+            Host.Build.Set(wheel, "tutorialPanel", Host.Build.Inactive(tutorialPanel.gameObject));
+            Host.Build.Set(wheel, "backgroundFadeGameObj", Host.Build.Inactive(fade.gameObject));
             Host.Build.Set(wheel, "tutorialParentGameObj", Host.Build.UI("TutorialHandParent", playland));
             Host.Build.Set(wheel, "tutorialGameObj", hand.gameObject);
             Image dialog = Host.Build.Image("TutorialDialogBox", playland);
+            dialog.sprite = Host.Build.Sprite("dialog_box");
             Host.Build.Text("TutorialDialogText", dialog.gameObject, "Spin done! Press back to continue.");
             Host.Build.Set(wheel, "dialougeBoxGameObj", Host.Build.Inactive(dialog.gameObject));
 
@@ -266,6 +272,7 @@ namespace Host
             // Rewarded video (gold) panel: child 2 is the offered amount
             GameObject rewarded = Host.Build.Panel("RewardedVideoPanel", canvas, false, 0);
             GameObject rewardedBg = Host.Build.UI("RewardedVideoBg", rewarded, typeof(Image), typeof(Animator));
+            rewardedBg.GetComponent<Image>().sprite = Host.Build.Sprite("rewarded_video_bg");
             Host.Build.Text("RewardedVideoText", rewarded, "Watch a video to earn gold");
             Host.Build.Text("RewardedGoldAmountText", rewarded);
             Button watchRewarded = Host.Build.Button("WatchRewardedVideoButton", rewarded);
