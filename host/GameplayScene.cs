@@ -68,15 +68,15 @@ namespace Host
             Set(ui, "canvas", canvas);
 
             GameObject hurt = Panel("PlayerHurtPanel", canvas, false, 0);
-            Inactive(Image("HurtRight", hurt).gameObject);
-            Inactive(Image("HurtLeft", hurt).gameObject);
+            Inactive(Pic("HurtRight", hurt));
+            Inactive(Pic("HurtLeft", hurt));
             Set(ui, "playerHurtPanel", hurt);
             GameObject[] weaponImages = new GameObject[3];
             string[] guns = { "G36", "M4", "ACR" };
-            for (int i = 0; i < 3; i++) weaponImages[i] = Inactive(Image(guns[i] + "Image", canvas).gameObject);
+            for (int i = 0; i < 3; i++) weaponImages[i] = Inactive(Pic(guns[i] + "Image", canvas));
             Set(ui, "weapon_images", weaponImages);
             Set(ui, "txt_clip_size", Text("ClipSizeText", canvas));
-            GameObject medal = Inactive(Image("HeadshotMedal", canvas).gameObject);
+            GameObject medal = Inactive(Pic("HeadshotMedal", canvas));
             Text("HeadshotText", medal, "HEADSHOT");
             Set(ui, "headshot_medal", medal);
 
@@ -93,9 +93,9 @@ namespace Host
             Image[] starImages = new Image[3];
             for (int i = 0; i < 3; i++)
             {
-                starImages[i] = Image("StarSlot" + (i + 1), stars);
+                starImages[i] = Pic("StarSlot" + (i + 1), stars).GetComponent<Image>();
                 starImages[i].enabled = false;
-                Inactive(Image("Star" + (i + 1), stars).gameObject);
+                Inactive(Pic("Star" + (i + 1), stars));
             }
             Set(ui, "stars_images", starImages);
             Set(ui, "coins_text", Text("CoinsText", complete, "0"));
@@ -113,7 +113,7 @@ namespace Host
             On(Button("QuitButton", failedButtons), ui.LevelQuit);
             Set(ui, "level_failed_panel", failed);
             Set(ui, "level_failed_button", failedButtons);
-            Set(ui, "blood_effect_image", Inactive(Image("BloodEffect", canvas).gameObject));
+            Set(ui, "blood_effect_image", Inactive(Pic("BloodEffect", canvas)));
 
             GameObject freeHealth = Panel("FreeHealthPanel", canvas, false);
             Text("FreeHealthTitle", freeHealth, "Continue for 10 gold?");
@@ -142,6 +142,14 @@ namespace Host
             Inactive(Text("ShootTutorial", tutorial, "Hold to shoot").gameObject);
             ui.tutorialPanel = tutorial;
             ui.pauseButton = On(Button("PauseButton", canvas), ui.Pause).gameObject;
+        }
+
+        /// <summary>An image showing a placeholder sprite of its own name.</summary>
+        static GameObject Pic(string name, GameObject parent)
+        {
+            Image image = Image(name, parent);
+            image.sprite = Sprite(name);
+            return image.gameObject;
         }
 
         /// <summary>A power-up button: child 0 the cooldown fill, child 1 the amount badge and its text.</summary>
