@@ -939,7 +939,7 @@ public class GameUIManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         // Coins count in steps of 10, so the text can pass maxCoins. The exact total is written
-        // and added after the loop. The sound plays on every second step.
+        // after the loop; UpdatePlayerData already added it. Sound plays on every second step.
         while (counter < maxCoins)
         {
             counter += 10;
@@ -957,7 +957,6 @@ public class GameUIManager : MonoBehaviour
 
         dataManager.ShowAd(2);
         coins_text.text = maxCoins.ToString();
-        dataManager.TotalCash += maxCoins;
 
         if (!level_complete_button.activeSelf)
         {
@@ -1246,7 +1245,7 @@ public class GameUIManager : MonoBehaviour
             dataManager.TotalCash += maxCoins;
             
             // The values are doubled after the current amounts are credited. GoldCounter then
-            // counts and credits stars + 1, and its chained CoinsCounter credits maxCoins, using
+            // counts and credits stars + 1, and its chained CoinsCounter shows maxCoins, using
             // the doubled values.
             stars = stars * 2;
             maxCoins = maxCoins * 2;

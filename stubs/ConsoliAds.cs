@@ -1,6 +1,7 @@
 // Stand-in for the ConsoliAds ad service (class ConsoliAds, namespace ConsoliDLL). There is no ad
 // network here: an interstitial is logged; a rewarded zone is ready once loaded while the device
-// is online, and showing a ready zone counts as a video watched to its end.
+// is online, and showing a ready zone counts as a video watched to its end, reported on the next
+// frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,7 +30,8 @@ public class ConsoliAds
     {
         if (!readyZones.Contains(sceneIndex)) return;
         Debug.Log("Ad: rewarded video " + sceneIndex + " watched");
-        onRewardedVideoAdCompletedEvent?.Invoke();
+        // The video plays over the game; its end is reported on the next frame.
+        Engine.NextFrame(() => onRewardedVideoAdCompletedEvent?.Invoke());
     }
 
     internal static void Reset()

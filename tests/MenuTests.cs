@@ -89,6 +89,7 @@ namespace Tests
             Click("FreeGoldButton");
             Assert.Equal("5", Text("RewardedGoldAmountText"));
             Click("WatchRewardedVideoButton");
+            Engine.Frame();
             Assert.Equal(5, Data.TotalGold);
             Assert.Equal("5", Text("GoldText"));
             Assert.False(Shown("RewardedVideoPanel"));

@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
+        static readonly List<Action> nextFrame = new List<Action>();
         static readonly Dictionary<int, Action> buildList = new Dictionary<int, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static List<Component> deferred;
@@ -73,6 +74,9 @@ namespace UnityEngine
 
         internal static void RequestLoad(int buildIndex) { pendingScene = buildIndex; }
 
+        /// <summary>Runs an outside service's callback on the next frame, whatever the time scale.</summary>
+        internal static void NextFrame(Action action) { nextFrame.Add(action); }
+
         /// <summary>Destroys everything, DontDestroyOnLoad objects too, and resets time, input and
         /// the ad service: a fresh start of the player.</summary>
         public static void Reset()
@@ -83,6 +87,7 @@ namespace UnityEngine
             components.Clear();
             coroutines.Clear();
             invokes.Clear();
+            nextFrame.Clear();
             pendingScene = -1;
             pendingAsync = null;
             time = fixedTime = deltaTime = 0;
@@ -128,6 +133,11 @@ namespace UnityEngine
                 if (i.at > time || !invokes.Contains(i)) continue;
                 invokes.Remove(i);
                 if (i.owner.gameObject.activeInHierarchy) Call(i.owner, i.method, null);
+            }
+            foreach (Action action in nextFrame.ToArray())
+            {
+                nextFrame.Remove(action);
+                action();
             }
             if (pendingAsync != null)
             {
