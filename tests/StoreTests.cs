@@ -6,15 +6,6 @@ namespace Tests
 {
     public class StoreTests : Game
     {
-        static void OpenStore(int cash, int gold)
-        {
-            Start(0);
-            Data.TotalCash = cash;
-            Data.TotalGold = gold;
-            Click("StoreButton");
-            Engine.Run(0.5f);
-        }
-
         static void Buy(string item)
         {
             Click(item);
@@ -26,7 +17,7 @@ namespace Tests
         [Fact]
         public void StoreExchangesCurrenciesSellsItemsAndRefusesShortFunds()
         {
-            OpenStore(1500, 20);
+            OpenMenu("StoreButton", 1500, 20);
             Assert.Equal(1f, Find("StorePanel").GetComponent<CanvasGroup>().alpha);
             Assert.Equal("1500", Text("StoreCashText"));
 
@@ -61,7 +52,7 @@ namespace Tests
         [Fact]
         public void BuyingGoldWithTooLittleCashSaysSoAndChangesNothing()
         {
-            OpenStore(999, 3);
+            OpenMenu("StoreButton", 999, 3);
 
             Click("GoldPack1Button");
 
@@ -79,7 +70,7 @@ namespace Tests
         [InlineData("CashPack1Button", 0, 10, 1000, 0)]
         public void SpendingAWholeBalanceLeavesZero(string pack, int cash, int gold, int cashAfter, int goldAfter)
         {
-            OpenStore(cash, gold);
+            OpenMenu("StoreButton", cash, gold);
 
             Buy(pack);
 
@@ -93,7 +84,7 @@ namespace Tests
         [Fact]
         public void AutofireConfirmationShowsOnlyItsImageAfterAnotherItem()
         {
-            OpenStore(0, 10);
+            OpenMenu("StoreButton", 0, 10);
             Click("ItemsTabButton");
             Click("GrenadePackButton");
             Click("CancelPurchaseButton");

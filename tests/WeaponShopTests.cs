@@ -6,15 +6,6 @@ namespace Tests
 {
     public class WeaponShopTests : Game
     {
-        static void OpenShop(int cash, int gold)
-        {
-            Start(0);
-            Data.TotalCash = cash;
-            Data.TotalGold = gold;
-            Click("WeaponSelectionButton");
-            Engine.Run(0.5f);
-        }
-
         static bool Pip(string name) { return Find(name).GetComponent<Image>().enabled; }
 
         // Job 4: a stat upgraded with cash, the next gun bought with gold and equipped, and
@@ -22,7 +13,7 @@ namespace Tests
         [Fact]
         public void ShopUpgradesAStatBuysTheNextGunAndEquipsIt()
         {
-            OpenShop(1000, 50);
+            OpenMenu("WeaponSelectionButton", 1000, 50);
             Assert.True(Shown("WeaponSelectionPanel"));
             Assert.Equal("G36", Text("WeaponNameText"));
             Assert.True(Shown("G36Model"));
@@ -61,7 +52,7 @@ namespace Tests
         [Fact]
         public void StatEndsAtTheMaxButtonAndUpgradesTooDearAreDisabled()
         {
-            OpenShop(2200, 0);
+            OpenMenu("WeaponSelectionButton", 2200, 0);
             Click("FirePowerBar");
             for (int level = 1; level <= 5; level++) Click("UpgradeButton");
 
@@ -83,7 +74,7 @@ namespace Tests
         [Fact]
         public void LockedGunCannotBeBoughtWithTooLittleGoldNorUpgraded()
         {
-            OpenShop(5000, 29);
+            OpenMenu("WeaponSelectionButton", 5000, 29);
             Click("NextWeaponButton");
             Click("NextWeaponButton");
             Assert.Equal("ACR", Text("WeaponNameText"));
