@@ -8,8 +8,6 @@ namespace UnityEngine.AI
         [System.NonSerialized] bool hasPath;
         [System.NonSerialized] Vector3 target;
 
-        public Vector3 destination { get { return target; } set { SetDestination(value); } }
-
         public bool SetDestination(Vector3 position)
         {
             target = position;

@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { floats[id] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(StringToHash(name), out float v) ? v : 0; }
 
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value)
@@ -55,7 +54,6 @@ namespace UnityEngine
                 if (value) nextCall[e] = Time.time + e.time; else nextCall.Remove(e);
             }
         }
-        public bool GetBool(string name) { return bools.TryGetValue(StringToHash(name), out bool v) && v; }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id)
@@ -97,10 +95,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Play() { }
     }
 
     public static class AudioListener
@@ -112,7 +107,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Renderer : Component

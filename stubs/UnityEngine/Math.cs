@@ -9,9 +9,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")"; }
@@ -22,16 +19,12 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -49,7 +42,6 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -178,7 +170,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public override bool Equals(object o) { return o is Color c && this == c; }
@@ -191,16 +182,13 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
         public const float Rad2Deg = (float)(180.0 / Math.PI);
-        public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static int Min(int a, int b) { return Math.Min(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random
@@ -211,6 +199,5 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Float range: both ends included.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 }

@@ -173,14 +173,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.Objects)
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -194,7 +186,6 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
@@ -218,8 +209,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return onEnabled; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -247,20 +236,9 @@ namespace UnityEngine
                 if (c.owner == this && c.methodName == methodName) c.stopped = true;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-                if (c.owner == this) c.stopped = true;
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
 
         public static void print(object message) { Debug.Log(message); }

@@ -43,8 +43,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) { return names.TryGetValue(layer, out string n) ? n : ""; }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

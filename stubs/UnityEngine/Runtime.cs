@@ -10,13 +10,11 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : Engine.deltaTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 

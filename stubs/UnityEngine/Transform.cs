@@ -30,7 +30,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -39,8 +38,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -60,8 +57,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * point; }
         public Vector3 InverseTransformPoint(Vector3 point) { return Quaternion.Inverse(rotation) * (point - position); }
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         public void LookAt(Transform target) { LookAt(target.position); }
 
@@ -73,10 +68,6 @@ namespace UnityEngine
 
         /// <summary>Turns about an axis in the object's own space.</summary>
         public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
-
-        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
     }
 
     public class RectTransform : Transform { }
