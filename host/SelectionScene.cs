@@ -149,11 +149,7 @@ namespace Host
             playlandButton.onClick.AddListener(() => ui.FadeIn(playland));
             Set(wheel, "newImage", playlandButton.transform.GetChild(0).gameObject);
             GameObject wheelTopBar = UI("PlaylandTopBar", playland);
-            Set(wheel, "availableGoldAmountText", Text("PlaylandGoldText", wheelTopBar));
-            Set(wheel, "availableCashAmountText", Text("PlaylandCashText", wheelTopBar));
-            Set(wheel, "availableHealthkitAmountText", Text("PlaylandHealthkitText", wheelTopBar));
-            Set(wheel, "availableGernadeAmountText", Text("PlaylandGrenadeText", wheelTopBar));
-            Set(wheel, "availableAutofireAmountText", Text("PlaylandAutofireText", wheelTopBar));
+            BalanceTexts(wheel, "Playland", wheelTopBar);
             Image prize = Image("PrizeImage", playland);
             Set(wheel, "itemImage", prize);
             Set(wheel, "itemImageText", Text("PrizeAmountText", prize.gameObject));
@@ -195,11 +191,7 @@ namespace Host
             GameObject store = Panel("StorePanel", canvas, false, 0);
             StoreManager shop = store.AddComponent<StoreManager>();
             GameObject storeTopBar = UI("StoreTopBar", store);
-            Set(shop, "availableGoldAmountText", Text("StoreGoldText", storeTopBar));
-            Set(shop, "availableCashAmountText", Text("StoreCashText", storeTopBar));
-            Set(shop, "availableHealthkitAmountText", Text("StoreHealthkitText", storeTopBar));
-            Set(shop, "availableGernadeAmountText", Text("StoreGrenadeText", storeTopBar));
-            Set(shop, "availableAutofireAmountText", Text("StoreAutofireText", storeTopBar));
+            BalanceTexts(shop, "Store", storeTopBar);
             Button exchangeTab = Button("ExchangeTabButton", store), itemsTab = Button("ItemsTabButton", store);
             exchangeTab.onClick.AddListener(() => shop.OnClick_ItemType(0));
             itemsTab.onClick.AddListener(() => shop.OnClick_ItemType(1));
@@ -298,6 +290,15 @@ namespace Host
             Text("VideoNotReadyMessage", messages, "Video not ready, try again later");
             Button("NegativeFeedbackOkButton", feedback).onClick.AddListener(() => feedback.SetActive(false));
             Set(ui, "negativeFeedbackPanel", Inactive(feedback));
+        }
+
+        /// <summary>The five balance labels that StoreManager and PlaylandManager both show.</summary>
+        static void BalanceTexts(MonoBehaviour owner, string prefix, GameObject bar)
+        {
+            string[] fields = { "Gold", "Cash", "Healthkit", "Gernade", "Autofire" };
+            string[] labels = { "Gold", "Cash", "Healthkit", "Grenade", "Autofire" };
+            for (int i = 0; i < 5; i++)
+                Set(owner, "available" + fields[i] + "AmountText", Text(prefix + labels[i] + "Text", bar));
         }
     }
 }
