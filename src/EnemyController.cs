@@ -212,6 +212,8 @@ public class EnemyController : MonoBehaviour {
 	/// </summary>
 	public void EnemyDead () {
 		SpawnManager.instance.SpotFree (destination);
+		// Freed: the waypoint may go to another enemy before this one is reused.
+		destination = Vector3.zero;
 		navAgent.enabled = false;
 		isDead = true;
 		if (!hasBat) {

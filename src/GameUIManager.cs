@@ -134,7 +134,6 @@ public class GameUIManager : MonoBehaviour
     private TextMeshProUGUI gernadeAmountText, healthkitAmountText;
     private LevelManager levelManager;
     private ObjectPooler objectPooler;
-    CanvasGroup fadeInGroup, fadeOutGroup;
     private Coroutine lastRoutine;
 
     private bool levelCompletionStar;
@@ -264,6 +263,7 @@ public class GameUIManager : MonoBehaviour
 
                 isAutoFire = false;
                 weaponController.AutoFire = isAutoFire;
+                weaponController.IsShooting = false;
             }
             else
             {
@@ -476,6 +476,7 @@ public class GameUIManager : MonoBehaviour
         isAutoFire = !isAutoFire;
 
         weaponController.AutoFire = isAutoFire;
+        if (!isAutoFire) weaponController.IsShooting = false;
         shootButton.SetActive(!isAutoFire);
     }
 
@@ -784,7 +785,7 @@ public class GameUIManager : MonoBehaviour
     private IEnumerator FadeIn(GameObject obj)
     {
         obj.SetActive(true);
-        fadeInGroup = obj.GetComponent<CanvasGroup>();
+        CanvasGroup fadeInGroup = obj.GetComponent<CanvasGroup>();
         // The alpha grows by 0.1 every 0.02 scaled seconds, so a full fade takes about 10 steps.
         // This only progresses while timeScale is above 0.
         while (fadeInGroup.alpha < 1)
@@ -797,7 +798,7 @@ public class GameUIManager : MonoBehaviour
     private IEnumerator FadeInLevelComplete(GameObject obj, int stars, int coins)
     {
         obj.SetActive(true);
-        fadeInGroup = obj.GetComponent<CanvasGroup>();
+        CanvasGroup fadeInGroup = obj.GetComponent<CanvasGroup>();
         while (fadeInGroup.alpha < 1)
         {
             fadeInGroup.alpha += 0.1f;
@@ -833,7 +834,7 @@ public class GameUIManager : MonoBehaviour
     private IEnumerator FadeIn(GameObject obj, bool isPaused)
     {
         obj.SetActive(true);
-        fadeInGroup = obj.GetComponent<CanvasGroup>();
+        CanvasGroup fadeInGroup = obj.GetComponent<CanvasGroup>();
         while (fadeInGroup.alpha < 1)
         {
             fadeInGroup.alpha += 0.1f;
@@ -853,7 +854,7 @@ public class GameUIManager : MonoBehaviour
         // direction is 1-based: 1 maps to hurt child 0 and 2 maps to child 1. Values below 1 fail
         // this lookup.
         playerHurtPanel.transform.GetChild(direction - 1).gameObject.SetActive(true);
-        fadeInGroup = obj.GetComponent<CanvasGroup>();
+        CanvasGroup fadeInGroup = obj.GetComponent<CanvasGroup>();
         while (fadeInGroup.alpha < 1)
         {
             fadeInGroup.alpha += 0.1f;
@@ -874,7 +875,7 @@ public class GameUIManager : MonoBehaviour
 
     private IEnumerator FadeOut(GameObject obj)
     {
-        fadeOutGroup = obj.GetComponent<CanvasGroup>();
+        CanvasGroup fadeOutGroup = obj.GetComponent<CanvasGroup>();
         // The alpha is stepped by 0.1 down to 0 or below, and only then is the object deactivated.
         while (fadeOutGroup.alpha > 0)
         {

@@ -9,6 +9,10 @@ public class LevelManager : MonoBehaviour {
 	private int kills;
 	private bool levelComplete;
 
+	public bool LevelComplete {
+		get { return levelComplete; }
+	}
+
 	void Awake () {
 		instance = this;
 	}

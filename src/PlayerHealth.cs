@@ -24,7 +24,8 @@ public class PlayerHealth : MonoBehaviour {
 	}
 
 	public void TakeDamage (float damage) {
-		if (isDead) {
+		// The fight ends with the level: no damage after the win.
+		if (isDead || LevelManager.instance.LevelComplete) {
 			return;
 		}
 

@@ -36,16 +36,27 @@ public class SpawnManager : MonoBehaviour {
 		currentWave = wave;
 
 		for (int i = 0; i < enemiesPerWave [wave]; i++) {
-			SpawnEnemy ();
+			Spawn (enemyIds [i % enemyIds.Length]);
 		}
+	}
+
+	/// <summary>
+	/// A dead gun enemy's replacement: another gun enemy, so a level never runs out of enemies.
+	/// </summary>
+	public void SpawnEnemy () {
+		int id;
+		do {
+			id = enemyIds [Random.Range (0, enemyIds.Length)];
+		} while (Enemies.Instant.getEnemy (id).enemyPrefab.GetComponent<EnemyController> ().hasBat);
+		Spawn (id);
 	}
 
 	/// <summary>
 	/// An inactive enemy made from the same prefab is moved to the spawn point and reactivated;
 	/// otherwise a new one is instantiated there.
 	/// </summary>
-	public void SpawnEnemy () {
-		Enemy enemy = Enemies.Instant.getEnemy (enemyIds [Random.Range (0, enemyIds.Length)]);
+	void Spawn (int id) {
+		Enemy enemy = Enemies.Instant.getEnemy (id);
 		Transform spawnPoint = SpwaningManager.Instance.getTransform (currentWave);
 
 		for (int i = 0; i < spawnedEnemies.Count; i++) {
