@@ -142,6 +142,7 @@ namespace Host
             Inactive(Text("ShootTutorial", tutorial, "Hold to shoot").gameObject);
             ui.tutorialPanel = tutorial;
             ui.pauseButton = On(Button("PauseButton", canvas), ui.Pause).gameObject;
+            UI("TouchPad", canvas, typeof(UnityStandardAssets.CrossPlatformInput.TouchPad));
         }
 
         /// <summary>An image showing a placeholder sprite of its own name.</summary>

@@ -41,6 +41,7 @@ namespace Tests
         public void GunmenBehindCoverHoldTheirFire()
         {
             StartLevel();
+            GunmenOnly();
             Find("WoodenCrate").transform.position = new Vector3(0, 0, 10);
             Arrive();
             Engine.Run(10);
@@ -66,6 +67,26 @@ namespace Tests
                 Engine.Run(3.1f);
             }
             Assert.True(reused > 0);
+        }
+
+        /// <summary>Three gunmen hold the three waypoints; the first to fall is replaced at its waypoint;
+        /// when the second falls, the first body comes back and takes only the waypoint left free.</summary>
+        [Fact]
+        public void AReusedGunmanTakesNoWaypointThatAnotherHolds()
+        {
+            StartLevel();
+            GunmenOnly();
+            Arrive();
+            var gunmen = Enemies();
+            gunmen[0].TakeDamage(1000);
+            Engine.Run(3.1f);
+            gunmen[1].TakeDamage(1000);
+            Engine.Frame();
+
+            Assert.True(gunmen[0].gameObject.activeSelf);
+            var held = Enemies().Where(e => !e.isDead).Select(e => Field<Vector3>(e.GetComponent<EnemyController>(), "destination"));
+            Assert.Equal(3, held.Distinct().Count());
+            Assert.Equal(3, Field<bool[]>(SpawnManager.instance, "waypointTaken").Count(taken => taken));
         }
 
         [Fact]

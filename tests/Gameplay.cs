@@ -71,6 +71,19 @@ namespace Tests
             return enemy.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
         }
 
+        /// <summary>A finger dragged that many pixels on the touch pad, then lifted.</summary>
+        protected static void Drag(float right, float up)
+        {
+            Engine.Touch(960, 540);
+            Engine.Frame();
+            Engine.Touch(960 + right, 540 + up);
+            Engine.Frame();
+            Engine.Release();
+        }
+
+        /// <summary>The level's waves made of gunmen alone, as a scene could set them.</summary>
+        protected static void GunmenOnly() { Host.Build.Set(SpawnManager.instance, "enemyIds", new[] { 0 }); }
+
         protected static void AimAt(GameObject bone)
         {
             Camera.main.transform.LookAt(bone.transform.TransformPoint(bone.GetComponent<Collider>().center));

@@ -56,6 +56,26 @@ namespace Tests
             Assert.Equal(stars, Data.GetLevelStars(0));
         }
 
+        /// <summary>The wave's two gunmen stay two, each fallen one replaced by a gunman, so level 3's
+        /// ten kills are reached (a health kit before each); after the win the fight is over.</summary>
+        [Fact]
+        public void GunmenReplacementsCarryALevelToItsObjectiveAndNoDamageFollowsTheWin()
+        {
+            StartLevel(() => { Data.CurrentLevel = 2; Data.AvailableHealthkitAmount = 10; });
+            Arrive();
+            for (int i = 0; i < 10; i++)
+            {
+                Click("HealthKitButton");
+                Kill();
+                Assert.Equal(2, Enemies().Count(e => !e.isDead && !e.GetComponent<EnemyController>().hasBat));
+            }
+            Assert.True(Shown("LevelCompletePanel"));
+            float health = Player.Health;
+            Engine.Run(30);
+            Assert.Equal(health, Player.Health);
+            Assert.False(Shown("FreeHealthPanel"));
+        }
+
         [Fact]
         public void TheDoubleRewardVideoDoublesTheLevelReward()
         {
@@ -71,15 +91,17 @@ namespace Tests
             Assert.Equal(310, Data.TotalCash);
         }
 
-        /// <summary>Job 15: pause stops the level once the menu has faded in; resume lets it run.</summary>
+        /// <summary>Job 15: pause stops the level once the menu has faded in, whole though a shot lands
+        /// meanwhile; resume lets it run.</summary>
         [Fact]
         public void PauseFreezesTheLevelAndResumeLetsItRunAgain()
         {
             StartLevel();
             Arrive();
             Click("PauseButton");
+            UI.OnPlayerDamage(1);
             Engine.Run(0.5f);
-            Assert.True(Shown("PausePanel"));
+            Assert.Equal(1, Find("PausePanel").GetComponent<CanvasGroup>().alpha, 2);
             Assert.Equal(0, Time.timeScale);
             float health = Player.Health;
             Engine.Run(3);

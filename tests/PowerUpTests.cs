@@ -71,6 +71,33 @@ namespace Tests
             Assert.Equal(10, Data.AvailableAutofireSecAmount);
         }
 
+        /// <summary>With gunmen in sight, the gun falls silent once auto-fire is turned off or runs out
+        /// (after any reload under way).</summary>
+        [Fact]
+        public void AutoFireTurnedOffOrRunOutStopsTheGunWithEnemiesInSight()
+        {
+            StartLevel(() => { Data.CurrentLevel = 9; Data.AvailableAutofireSecAmount = 3; });
+            GunmenOnly();
+            Arrive();
+            Click("AutoFireButton");
+            WaitUntil(() => Clip < 20, 5);
+            Click("AutoFireButton");
+            AssertGunSilent();
+
+            Click("AutoFireButton");
+            Engine.Run(3.2f);
+            Assert.True(Shown("ShootButton"));
+            AssertGunSilent();
+        }
+
+        static void AssertGunSilent()
+        {
+            Engine.Run(1.1f);
+            int clip = Clip;
+            Engine.Run(1);
+            Assert.Equal(clip, Clip);
+        }
+
         [Fact]
         public void AutoFireRunningOutSpendsTheAllowanceAndDisablesItsButton()
         {

@@ -28,30 +28,41 @@ namespace Tests
             Assert.True(Find("ExplosiveBarrel").GetComponent<MeshRenderer>().enabled);
         }
 
+        /// <summary>Job 9 and 10: a drag up on the pad lifts the sight onto the nearest helmet; the helmet
+        /// takes the first shot, head shots kill, the medal comes only with the killing one.</summary>
         [Fact]
-        public void AHelmetTakesTheFirstHeadShotAndTheMedalComesOnlyWithTheKillingHeadshot()
+        public void ADragUpAimsAtAHelmetThatTakesTheFirstShotAndHeadShotsKillWithTheMedal()
         {
             StartLevel();
+            GunmenOnly();
             Arrive();
-            EnemyDamageController enemy = Enemies().Where(e => e.GetComponentInChildren<HelmetScript>() != null)
-                .OrderBy(e => e.transform.position.z).First();
-            GameObject head = Bone(enemy, "Head");
+            EnemyDamageController enemy = Enemies().OrderBy(e => e.transform.position.z).First();
+            Vector3 eye = Camera.main.transform.position, head = enemy.transform.position + new Vector3(0, 1.75f, 0);
+            Drag(0, System.MathF.Atan2(head.y - eye.y, head.z - eye.z) * Mathf.Rad2Deg / 0.02f);
 
-            Fire(1, head);
+            Fire(1);
             Assert.False(Bone(enemy, "Helmet").activeSelf);
             Assert.Equal(100, enemy.health);
 
-            Fire(1, head);
-            Assert.Equal(60, enemy.health);
-            Fire(1, head);
+            Fire(2);
             Assert.Equal(20, enemy.health);
             Assert.False(Shown("HeadshotMedal"));
 
-            Fire(1, head);
+            Fire(1);
             Assert.True(enemy.isDead);
             Assert.True(Shown("HeadshotMedal"));
             Engine.Run(0.6f);
             Assert.False(Shown("HeadshotMedal"));
+        }
+
+        [Fact]
+        public void AtHighSensitivityADragTurnsTheViewThreeTimesAsFarAsAtLow()
+        {
+            StartLevel(() => Data.SensitivityState = 2);
+            Drag(50, 100);
+            Vector3 forward = Camera.main.transform.forward;
+            Assert.Equal(6, System.MathF.Asin(forward.y) * Mathf.Rad2Deg, 1);
+            Assert.Equal(3, System.MathF.Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 1);
         }
 
         [Fact]
