@@ -29,7 +29,14 @@ namespace Host
 
             // Mission selection panel, with the prize wheel's entry and a rotating, pulsing glow
             GameObject mission = Panel("MissionSelectionPanel", canvas);
-            mission.AddComponent<MissionSelectionManager>();
+            MissionSelectionManager missions = mission.AddComponent<MissionSelectionManager>();
+            Button[] missionButtons = new Button[10];
+            for (int i = 0; i < 10; i++)
+            {
+                int level = i;
+                missionButtons[i] = On(Button("Mission" + (i + 1) + "Button", mission), () => missions.OnMissionSelected(level));
+            }
+            Set(missions, "missionButtons", missionButtons);
             Button weaponSelection = Button("WeaponSelectionButton", mission);
             weaponSelection.onClick.AddListener(ssm.OnWeaponSelectionButton);
             GameObject glow = UI("PlaylandGlow", mission, typeof(Image), typeof(CanvasGroup), typeof(UIRotation));

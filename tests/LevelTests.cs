@@ -6,16 +6,24 @@ namespace Tests
 {
     public class LevelTests : Game
     {
-        /// <summary>Job 9: the level, barrel and gun for the saved progress, the objective, then the
-        /// run to position and the first wave.</summary>
+        /// <summary>Job 9: an unlocked mission's button starts it (later ones can't be clicked): the
+        /// level, barrel and gun for the saved progress, the objective, then the run to position and
+        /// the first wave.</summary>
         [Fact]
         public void StartingALevelShowsItsObjectiveThenRunsToPositionAndSpawnsTheWave()
         {
             Start(0);
-            Data.CurrentLevel = 3;
+            for (int won = 0; won < 3; won++)
+            {
+                Data.CurrentLevel = won;
+                Data.UpdatePlayerData(3, 0, true);
+            }
             Data.SelectedWeapon = 1;
             Data.TutorialLevel = 1;
-            Start(2);
+            Start(0);
+            Assert.False(Find("Mission5Button").GetComponent<UnityEngine.UI.Button>().interactable);
+            Click("Mission4Button");
+            Engine.Run(0.1f);
 
             Assert.True(Shown("Level4(Clone)"));
             Assert.True(Shown("Barrel4(Clone)"));
