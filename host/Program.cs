@@ -28,6 +28,7 @@ namespace Host
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
                 Execute(line, Console.Out);
             }
+            if (!quit) Engine.Pause();
             return 0;
         }
 
@@ -118,6 +119,7 @@ namespace Host
 
         static string Describe(GameObject go)
         {
+            if (go.GetComponent<WeaponRotation>() != null) return " angle=" + go.transform.eulerAngles.y.ToString("0.#", CultureInfo.InvariantCulture);
             if (!(go.transform is RectTransform)) return "";
             string s = "";
             TMP_Text text = go.GetComponent<TMP_Text>();

@@ -50,9 +50,6 @@ namespace Host
             // Weapon selection panel (weapon shop)
             GameObject weapons = Panel("WeaponSelectionPanel", canvas, false, 0);
             WeaponSelectionManager wsm = weapons.AddComponent<WeaponSelectionManager>();
-            GameObject weaponTopBar = UI("WeaponTopBar", weapons);
-            Set(wsm, "cashText", Text("WeaponCashText", weaponTopBar));
-            Set(wsm, "goldText", Text("WeaponGoldText", weaponTopBar));
             Set(wsm, "weaponName_text", Text("WeaponNameText", weapons));
             Set(wsm, "weaponCurrentPower_text", Text("WeaponPowerText", weapons));
             Set(wsm, "weaponPowerProgress", Image("WeaponPowerBar", weapons));
@@ -136,7 +133,7 @@ namespace Host
             Button("MoreFunButton", sidebar).onClick.AddListener(side.MoreFun);
             Button("PrivacyPolicyButton", sidebar).onClick.AddListener(side.OnPrivayPolicy);
 
-            // Top bar (its balance texts are also SelectionSceneManager's)
+            // Top bar (its balance texts are also SelectionSceneManager's and the weapon shop's)
             GameObject topBar = UI("TopBar", canvas, typeof(Image), typeof(TopBarManager));
             topBar.GetComponent<Image>().sprite = Sprite("top_bar");
             TopBarManager top = topBar.GetComponent<TopBarManager>();
@@ -145,6 +142,8 @@ namespace Host
             Set(top, "goldText", gold);
             Set(ssm, "cashText", cash);
             Set(ssm, "goldText", gold);
+            Set(wsm, "cashText", cash);
+            Set(wsm, "goldText", gold);
             Button("SettingsButton", topBar).onClick.AddListener(top.OnSettingsClicked);
             Button("StoreButton", topBar).onClick.AddListener(top.OnStoreClicked);
             Button("FreeGoldButton", topBar).onClick.AddListener(() => top.OnRewardedVideoClicked(5));
@@ -255,9 +254,10 @@ namespace Host
             }
             Set(settings, "sensitivityBtn", sensitivity);
             Set(settings, "sensitivityBtnSprite", Sprites("sensitivity_unselected", "sensitivity_selected"));
-            Set(settings, "previousBtn", Button("SensitivityPreviousButton", settingsPanel));
-            Set(settings, "sensitivityText", Text("SensitivityText", settingsPanel, "low"));
-            Set(settings, "nextBtn", Button("SensitivityNextButton", settingsPanel));
+            // The arrows and their label do nothing (private handlers): the level buttons do the job.
+            Set(settings, "previousBtn", Inactive(Button("SensitivityPreviousButton", settingsPanel).gameObject).GetComponent<Button>());
+            Set(settings, "sensitivityText", Inactive(Text("SensitivityText", settingsPanel, "low").gameObject).GetComponent<TextMeshProUGUI>());
+            Set(settings, "nextBtn", Inactive(Button("SensitivityNextButton", settingsPanel).gameObject).GetComponent<Button>());
             Button("SettingsCloseButton", settingsPanel).onClick.AddListener(settings.ExitSettingsPanel);
             Set(top, "settingsPanel", settingsPanel);
 

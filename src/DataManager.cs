@@ -1052,7 +1052,8 @@ public class DataManager : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-        if (pause)
+        // A later scene's copy holds the progress as it was loaded: only the instance saves.
+        if (pause && instance == this)
             SaveData();
     }
 }

@@ -6,8 +6,8 @@ using TMPro;
 using ConsoliDLL;
 
 /// <summary>
-/// Prize wheel screen. It mirrors the DataManager balances in local fields, animates the spin,
-/// awards the last prize shown and writes the balances back.
+/// Prize wheel screen. It mirrors the DataManager balances in local fields, read again when used,
+/// animates the spin, awards the last prize shown and writes the balances back.
 /// </summary>
 public class PlaylandManager : MonoBehaviour
 {
@@ -73,17 +73,7 @@ public class PlaylandManager : MonoBehaviour
         itemImage.sprite = itemSprites[index];
         itemImageText.text = prizeAmount.ToString();
 
-        availableGoldAmount = dataManager.TotalGold;
-        availableCashAmount = dataManager.TotalCash;
-        availableHealthkitAmount = dataManager.AvailableHealthkitAmount;
-        availableGernadeAmount = dataManager.AvailableGernadeAmount;
-        availableAutofireAmount = dataManager.AvailableAutofireSecAmount;
-
-        availableCashAmountText.text = availableCashAmount.ToString();
-        availableGoldAmountText.text = availableGoldAmount.ToString();
-        availableHealthkitAmountText.text = availableHealthkitAmount.ToString();
-        availableGernadeAmountText.text = availableGernadeAmount.ToString();
-        availableAutofireAmountText.text = availableAutofireAmount.ToString();
+        ReadBalances();
 
         // Child 1 of the pay button holds its price label, and it must match playlandGoldAmount.
         payGoldButton.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = dataManager.playlandGoldAmount.ToString();
@@ -112,6 +102,24 @@ public class PlaylandManager : MonoBehaviour
             backButton.SetActive(false);
         }
     }	
+
+    /// <summary>
+    /// Takes the balances as DataManager holds them now: other screens may have changed them since.
+    /// </summary>
+    void ReadBalances()
+    {
+        availableGoldAmount = dataManager.TotalGold;
+        availableCashAmount = dataManager.TotalCash;
+        availableHealthkitAmount = dataManager.AvailableHealthkitAmount;
+        availableGernadeAmount = dataManager.AvailableGernadeAmount;
+        availableAutofireAmount = dataManager.AvailableAutofireSecAmount;
+
+        availableCashAmountText.text = availableCashAmount.ToString();
+        availableGoldAmountText.text = availableGoldAmount.ToString();
+        availableHealthkitAmountText.text = availableHealthkitAmount.ToString();
+        availableGernadeAmountText.text = availableGernadeAmount.ToString();
+        availableAutofireAmountText.text = availableAutofireAmount.ToString();
+    }
 
 	public void OnBack()
     {
@@ -192,6 +200,7 @@ public class PlaylandManager : MonoBehaviour
 
     public void OnBuySpin()
     {
+        ReadBalances();
         if(availableGoldAmount >= dataManager.playlandGoldAmount)
         {
             availableGoldAmount -= dataManager.playlandGoldAmount;
@@ -274,6 +283,7 @@ public class PlaylandManager : MonoBehaviour
             timer += 0.04f;
         }
 
+        ReadBalances();
         switch (index)
         {
             case 0:
@@ -314,6 +324,7 @@ public class PlaylandManager : MonoBehaviour
 
         // Writes the local balances, already holding the prize, and saves.
         UpdateDataManager();
+        TopBarManager.instance.ValueChanged();
         timer = 0;
         if (dataManager.TutorialLevel == 2)
         {

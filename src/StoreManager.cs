@@ -84,6 +84,8 @@ public class StoreManager : MonoBehaviour
     /// </summary>
     public void AmountPurchased(int amount)
     {
+        // Other screens may have changed the balances since the store opened.
+        UpdateTopBarValues();
         amountPurchased = amount;
         switch (itemToPurchase)
         {
@@ -155,6 +157,7 @@ public class StoreManager : MonoBehaviour
     /// </summary>
     public void OnPurchase()
     {
+        UpdateTopBarValues();
         if(itemToPurchase == 1)
         {
             if(purchasingAmount <= availableCashAmount)

@@ -19,6 +19,7 @@ public class SwipeManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 	public void OnPointerDown (PointerEventData eventData) {
 		weaponRotation.IsDragging = true;
 		m_Id = eventData.pointerId;
+		m_PreviousMouse = Input.mousePosition;
 		_dragging = true;
 	}
 

@@ -41,7 +41,7 @@ public class WeaponRotation : MonoBehaviour
         {
             if (_left)
             {
-                transform.Rotate(Vector3.up, rotX * Time.deltaTime);
+                transform.Rotate(-Vector3.up, rotX * Time.deltaTime);
             }
             else if (_right)
             {

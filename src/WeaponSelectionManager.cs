@@ -296,8 +296,10 @@ public class WeaponSelectionManager : MonoBehaviour
     {
         StartCoroutine(GoldCounter(weaponCost[selectedWeapon - 1]));
         dataManager.GunUnlocked(selectedWeapon);
+        _isSelectedGunLocked = false;
         buy_button.SetActive(false);
         equip_button.SetActive(true);
+        equip_button.GetComponent<Image>().sprite = equip_button_sprite[0];
     }
 
 

@@ -95,21 +95,34 @@ namespace Tests
             Assert.False(Shown("RewardedVideoPanel"));
         }
 
-        // Confirming the exit quits the application.
+        // Confirming the exit quits the application, and what the screens changed (a gun bought
+        // and equipped, video gold) is saved as the app leaves, after a level too (whose return
+        // to the menus brings another DataManager).
         [Fact]
-        public void ConfirmingExitQuits()
+        public void ConfirmingExitQuitsAndKeepsWhatTheScreensChanged()
         {
             bool quit = false;
             Action onQuit = () => quit = true;
             Application.quitting += onQuit;
             try
             {
-                Start(0);
+                Start(2);
+                OpenMenu("WeaponSelectionButton", 0, 20);
+                Click("NextWeaponButton");
+                Click("BuyButton");
+                Click("EquipButton");
+                Click("FreeGoldButton");
+                Click("WatchRewardedVideoButton");
+                Engine.Frame();
                 Click("ExitButton");
                 Click("ConfirmExitButton");
                 Assert.True(quit);
             }
             finally { Application.quitting -= onQuit; }
+
+            Restart(0);
+            Assert.True(Shown("SideM4"));
+            Assert.Equal("5", Text("GoldText"));
         }
 
         // With no network the gold video says so and pays nothing (its panel closes after its
@@ -158,8 +171,8 @@ namespace Tests
                 Assert.Contains("OpenURL: https://example.com/" + page + Environment.NewLine, output.ToString());
         }
 
-        // Job 8: the gun model spins when idle, stops under a still finger, turns with a
-        // swipe and spins again once released; the glow turns and pulses between 0.5 and 1.
+        // Job 8: the gun model spins when idle, stays still under a still finger, turns with a
+        // swipe either way and spins again once released; the glow turns and pulses between 0.5 and 1.
         [Fact]
         public void ShowcaseSpinsWhenIdleTurnsWithASwipeAndTheGlowPulses()
         {
@@ -170,14 +183,16 @@ namespace Tests
             Assert.Equal(50f, Turned(y, model.eulerAngles.y), 0);
             Assert.Equal(20f, glow.eulerAngles.z, 0);
 
-            Engine.Touch(100, 100);
-            Engine.Run(0.2f);
             y = model.eulerAngles.y;
+            Engine.Touch(100, 100);
             Engine.Run(0.5f);
             Assert.Equal(y, model.eulerAngles.y, 1);
             Engine.Touch(160, 100);
             Engine.Run(0.2f);
-            Assert.NotEqual(y, model.eulerAngles.y, 1);
+            Assert.Equal(-10f, Turned(y, model.eulerAngles.y), 0);
+            Engine.Touch(100, 100);
+            Engine.Run(0.2f);
+            Assert.Equal(0f, Turned(y, model.eulerAngles.y), 0);
             Engine.Release();
             y = model.eulerAngles.y;
             Engine.Run(1f);

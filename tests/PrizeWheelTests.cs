@@ -14,7 +14,7 @@ namespace Tests
             return new[] { Data.TotalGold, Data.TotalCash, Data.AvailableAutofireSecAmount, Data.AvailableGernadeAmount, Data.AvailableHealthkitAmount };
         }
 
-        // Spins with that button; the prize shown is added to what the player holds.
+        // Spins with that button; the prize shown is added to what the player holds, the rest kept.
         static string SpinAndCheckPrize(string button, int price)
         {
             int[] before = Held();
@@ -22,8 +22,8 @@ namespace Tests
             Click(button);
             Engine.Run(1.5f);
             string prize = Find("PrizeImage").GetComponent<UnityEngine.UI.Image>().sprite.name;
-            int index = Array.IndexOf(Prizes, prize);
-            Assert.Equal(before[index] + int.Parse(Text("PrizeAmountText")), Held()[index]);
+            before[Array.IndexOf(Prizes, prize)] += int.Parse(Text("PrizeAmountText"));
+            Assert.Equal(before, Held());
             Assert.Equal(Text("PrizeAmountText"), Text("RewardPopupText"));
             return prize;
         }
@@ -63,6 +63,31 @@ namespace Tests
             Restart(0);
             Assert.Equal(kept, Held());
             Assert.Equal(kept[0].ToString(), Text("PlaylandGoldText"));
+        }
+
+        // A store purchase and a wheel prize both survive, whichever comes first (each panel
+        // opened before the other's change); the top bar shows the balances after a prize.
+        [Fact]
+        public void StorePurchasesAndWheelPrizesBothSurviveInEitherOrder()
+        {
+            OpenMenu("StoreButton", 0, 30);
+            Click("ItemsTabButton");
+            Click("GrenadePackButton");
+            Click("ConfirmPurchaseButton");
+            Assert.Equal((20, 4), (Data.TotalGold, Data.AvailableGernadeAmount));
+            Click("StoreBackButton");
+            SpinAndCheckPrize("SpinButton", 0);
+
+            SpinAndCheckPrize("PayGoldButton", 2);
+            Assert.Equal((Data.TotalCash.ToString(), Data.TotalGold.ToString()), (Text("CashText"), Text("GoldText")));
+            int[] held = Held();
+            Click("StoreButton");
+            Engine.Run(0.5f);
+            Click("HealthkitPackButton");
+            Click("ConfirmPurchaseButton");
+            held[0] -= 10;
+            held[4] += 2;
+            Assert.Equal(held, Held());
         }
 
         // A paid spin the gold can't cover says "not enough gold" and spins nothing.

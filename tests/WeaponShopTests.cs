@@ -8,8 +8,8 @@ namespace Tests
     {
         static bool Pip(string name) { return Find(name).GetComponent<Image>().enabled; }
 
-        // Job 4: a stat upgraded with cash, the next gun bought with gold and equipped, and
-        // the sidebar showing the gun now equipped.
+        // Job 4: a stat upgraded with cash (the top bar shows what is left), the next gun bought
+        // with gold and equipped, the sidebar showing it, and the bought gun upgraded at once.
         [Fact]
         public void ShopUpgradesAStatBuysTheNextGunAndEquipsIt()
         {
@@ -23,7 +23,7 @@ namespace Tests
             Click("UpgradeButton");
             Engine.Run(0.5f);
             Assert.Equal(900, Data.TotalCash);
-            Assert.Equal("900", Text("WeaponCashText"));
+            Assert.Equal("900", Text("CashText"));
             Assert.True(Pip("FirePowerPip1"));
             Assert.False(Pip("FirePowerPip2"));
             Assert.Equal("250", Text("UpgradeCostText"));
@@ -37,14 +37,18 @@ namespace Tests
             Click("BuyButton");
             Engine.Run(0.5f);
             Assert.Equal(30, Data.TotalGold);
-            Assert.Equal("30", Text("WeaponGoldText"));
+            Assert.Equal("30", Text("GoldText"));
             Assert.True(Data.IsWeaponUnlocked(1));
+            Assert.Equal("equip", Find("EquipButton").GetComponent<Image>().sprite.name);
 
             Click("EquipButton");
             Assert.Equal(1, Data.SelectedWeapon);
             Assert.True(Shown("SideM4"));
             Assert.False(Shown("SideG36"));
             Assert.Equal("equipped", Find("EquipButton").GetComponent<Image>().sprite.name);
+            Click("ClipSizeBar");
+            Click("UpgradeButton");
+            Assert.Equal(1, Data.GetSelectiveWeaponStats(1).clipSizeLevel);
         }
 
         // A stat at its last level shows the max button, and an upgrade the cash left

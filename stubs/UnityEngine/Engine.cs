@@ -159,6 +159,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The app leaves the screen: every active script gets OnApplicationPause(true).</summary>
+        public static void Pause()
+        {
+            foreach (Component c in components.ToArray())
+                if (c.onEnabled) Call(c, "OnApplicationPause", true);
+        }
+
         static void RunStarts()
         {
             bool any = true;

@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
-        public static void Quit() { quitting?.Invoke(); }
+        public static void Quit() { Engine.Pause(); quitting?.Invoke(); }
     }
 
     public struct Touch
