@@ -460,6 +460,7 @@ public class GameUIManager : MonoBehaviour
                 dataManager.AvailableAutofireSecAmount = Mathf.Max(0, Mathf.RoundToInt(autoFireDuration));
             }
             dataManager.SaveData();
+            weaponController.IsShooting = false;
         }
         else
         {
@@ -476,7 +477,6 @@ public class GameUIManager : MonoBehaviour
         isAutoFire = !isAutoFire;
 
         weaponController.AutoFire = isAutoFire;
-        if (!isAutoFire) weaponController.IsShooting = false;
         shootButton.SetActive(!isAutoFire);
     }
 

@@ -44,7 +44,9 @@ namespace Tests
             Assert.False(Bone(enemy, "Helmet").activeSelf);
             Assert.Equal(100, enemy.health);
 
-            Fire(2);
+            Fire(1);
+            Assert.Equal(60, enemy.health);
+            Fire(1);
             Assert.Equal(20, enemy.health);
             Assert.False(Shown("HeadshotMedal"));
 
