@@ -1,6 +1,7 @@
 // Stand-in for Standard Assets' cross-platform TouchPad (UnityStandardAssets.CrossPlatformInput)
 // and the first-person look that reads it: while a finger drags on the pad, the view turns by the
 // drag (yaw on the player, pitch on the camera), more per pixel at a higher sensitivity setting.
+// A drag that turns the view passes the tutorial's "Drag to aim" prompt.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -38,6 +39,8 @@ namespace UnityStandardAssets.CrossPlatformInput
             float degrees = 0.02f * (sensitivity + 1);
             camera.transform.parent.Rotate(Vector3.up, drag.x * degrees);
             camera.transform.Rotate(Vector3.right, -drag.y * degrees);
+            if (drag != Vector3.zero && GameUIManager.instance != null && GameUIManager.instance.aimImageActive)
+                GameUIManager.instance.DisableAimAnimation();
         }
     }
 }

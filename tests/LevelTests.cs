@@ -38,5 +38,31 @@ namespace Tests
             Assert.Equal(5f, GameObject.FindGameObjectWithTag("PlayerHolder").transform.position.z, 1);
             Assert.Equal(3, Engine.Objects.Count(go => go.activeInHierarchy && go.GetComponent<EnemyController>() != null));
         }
+
+        /// <summary>Job 9, first mission on a fresh save: a drag on the pad passes "Drag to aim", held
+        /// fire passes "Hold to shoot", then the mission's objective shows.</summary>
+        [Fact]
+        public void TheTutorialIsPassedByADragThenHeldFireBeforeTheObjective()
+        {
+            Start(0);
+            Click("Mission1Button");
+            Engine.Run(0.1f);
+            Assert.True(Shown("AimTutorial"));
+
+            Engine.Touch(960, 540);
+            Engine.Frame();
+            Engine.Touch(1000, 560);
+            Engine.Frame();
+            Engine.Release();
+            Assert.False(Shown("AimTutorial"));
+            Assert.True(Shown("ShootTutorial"));
+
+            GameUIManager.instance.OnShootDown();
+            Engine.Run(1.5f);
+            GameUIManager.instance.OnShootUp();
+            Assert.False(Shown("TutorialPanel"));
+            Assert.Equal("Mission 1: kill 5 enemies.", Text("DialogText"));
+            Assert.True(Shown("DialogPanel"));
+        }
     }
 }
