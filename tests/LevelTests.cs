@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class LevelTests : Game
+    public class LevelTests : Gameplay
     {
         /// <summary>Job 9: an unlocked mission's button starts it (later ones can't be clicked): the
         /// level, barrel and gun for the saved progress, the objective, then the run to position and
@@ -49,17 +49,13 @@ namespace Tests
             Engine.Run(0.1f);
             Assert.True(Shown("AimTutorial"));
 
-            Engine.Touch(960, 540);
-            Engine.Frame();
-            Engine.Touch(1000, 560);
-            Engine.Frame();
-            Engine.Release();
+            Drag(40, 20);
             Assert.False(Shown("AimTutorial"));
             Assert.True(Shown("ShootTutorial"));
 
-            GameUIManager.instance.OnShootDown();
+            UI.OnShootDown();
             Engine.Run(1.5f);
-            GameUIManager.instance.OnShootUp();
+            UI.OnShootUp();
             Assert.False(Shown("TutorialPanel"));
             Assert.Equal("Mission 1: kill 5 enemies.", Text("DialogText"));
             Assert.True(Shown("DialogPanel"));
