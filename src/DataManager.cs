@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class DataManager : MonoBehaviour
@@ -607,6 +608,11 @@ public class DataManager : MonoBehaviour
             instance = this;
             DontDestroyOnLoad(this);
         }
+        else
+        {
+            Destroy(gameObject);
+            return;
+        }
 
         LoadData();
     }
@@ -621,7 +627,7 @@ public class DataManager : MonoBehaviour
     public void SaveData()
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath + FileName);
+        using FileStream file = File.Create(Application.persistentDataPath + FileName);
         PlayerData data = new PlayerData();
 
         CheckWeaponStats(this.weaponStats);
@@ -676,9 +682,18 @@ public class DataManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + FileName))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + FileName, FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            PlayerData data;
+            using (FileStream file = File.Open(Application.persistentDataPath + FileName, FileMode.Open))
+            {
+                try
+                {
+                    data = (PlayerData)bf.Deserialize(file);
+                }
+                catch (SerializationException)
+                {
+                    return; // an unreadable save: the game starts from the defaults
+                }
+            }
 
             CheckWeaponStats(this.weaponStats);
             CheckWeaponStats(data.weaponStats);
@@ -810,6 +825,7 @@ public class DataManager : MonoBehaviour
         cash += coinsEarned;
         if (success && unlockedLevels[0] == currentLevel && currentLevel < 10)
             unlockedLevels[0]++;
+        CheckChaptersStatus();
         int total = 0;
 
         for (int i = 0; i < unlockedLevels.Length; i++)
@@ -886,34 +902,34 @@ public class DataManager : MonoBehaviour
         switch (i)
         {
             case 0:
-                currentWeaponCost = GetUpdateCost(weaponOneUpdateCost);
+                currentWeaponCost = GetUpdateCost(weaponOneUpdateCost, i);
                 break;
             case 1:
-                currentWeaponCost = GetUpdateCost(weaponTwoUpdateCost);
+                currentWeaponCost = GetUpdateCost(weaponTwoUpdateCost, i);
                 break;
             case 2:
-                currentWeaponCost = GetUpdateCost(weaponThreeUpdateCost);
+                currentWeaponCost = GetUpdateCost(weaponThreeUpdateCost, i);
                 break;
         }
         return currentWeaponCost;
     }
 
-    public void SetWeaponUpdateStats(int updateNumber)
+    public void SetWeaponUpdateStats(int updateNumber, int weapon)
     {
         print("updating weapon stats");
         switch (updateNumber)
         {
             case 0:
-                weaponStats[selectedWeapon].firePowerLevel++;
+                weaponStats[weapon].firePowerLevel++;
                 break;
             case 1:
-                weaponStats[selectedWeapon].fireRateLevel++;
+                weaponStats[weapon].fireRateLevel++;
                 break;
             case 2:
-                weaponStats[selectedWeapon].reloadTimeLevel++;
+                weaponStats[weapon].reloadTimeLevel++;
                 break;
             case 3:
-                weaponStats[selectedWeapon].clipSizeLevel++;
+                weaponStats[weapon].clipSizeLevel++;
                 break;
         }
     }
@@ -934,13 +950,13 @@ public class DataManager : MonoBehaviour
         switch (i)
         {
             case 0:
-                stats = GetUpdateValue(weaponOneUpdateValues);
+                stats = GetUpdateValue(weaponOneUpdateValues, i);
                 break;
             case 1:
-                stats = GetUpdateValue(weaponTwoUpdateValues);
+                stats = GetUpdateValue(weaponTwoUpdateValues, i);
                 break;
             case 2:
-                stats = GetUpdateValue(weaponThreeUpdateValues);
+                stats = GetUpdateValue(weaponThreeUpdateValues, i);
                 break;
         }
 
@@ -975,14 +991,14 @@ public class DataManager : MonoBehaviour
         return unlockedLevels[i];
     }
 
-    float[] GetUpdateValue(float[,] doubleArr)
+    float[] GetUpdateValue(float[,] doubleArr, int weapon)
     {
         float[] selectedStats = new float[4];
 
-        selectedStats[0] = doubleArr[0, weaponStats[selectedWeapon].firePowerLevel];
-        selectedStats[1] = doubleArr[1, weaponStats[selectedWeapon].fireRateLevel];
-        selectedStats[2] = doubleArr[2, weaponStats[selectedWeapon].reloadTimeLevel];
-        selectedStats[3] = doubleArr[3, weaponStats[selectedWeapon].clipSizeLevel];
+        selectedStats[0] = doubleArr[0, weaponStats[weapon].firePowerLevel];
+        selectedStats[1] = doubleArr[1, weaponStats[weapon].fireRateLevel];
+        selectedStats[2] = doubleArr[2, weaponStats[weapon].reloadTimeLevel];
+        selectedStats[3] = doubleArr[3, weaponStats[weapon].clipSizeLevel];
 
         return selectedStats;
     }
@@ -1000,14 +1016,14 @@ public class DataManager : MonoBehaviour
         return selectedStats;
     }
 
-    int[] GetUpdateCost(int[,] arr)
+    int[] GetUpdateCost(int[,] arr, int weapon)
     {
         int[] selectedCost = new int[4];
 
-        selectedCost[0] = arr[0, weaponStats[selectedWeapon].firePowerLevel];
-        selectedCost[1] = arr[1, weaponStats[selectedWeapon].fireRateLevel];
-        selectedCost[2] = arr[2, weaponStats[selectedWeapon].reloadTimeLevel];
-        selectedCost[3] = arr[3, weaponStats[selectedWeapon].clipSizeLevel];
+        selectedCost[0] = arr[0, weaponStats[weapon].firePowerLevel];
+        selectedCost[1] = arr[1, weaponStats[weapon].fireRateLevel];
+        selectedCost[2] = arr[2, weaponStats[weapon].reloadTimeLevel];
+        selectedCost[3] = arr[3, weaponStats[weapon].clipSizeLevel];
         return selectedCost;
     }
     #endregion
@@ -1052,8 +1068,7 @@ public class DataManager : MonoBehaviour
 
     void OnApplicationPause(bool pause)
     {
-        // A later scene's copy holds the progress as it was loaded: only the instance saves.
-        if (pause && instance == this)
+        if (pause)
             SaveData();
     }
 }

@@ -66,6 +66,8 @@ public class WeaponSelectionManager : MonoBehaviour
     {
         dataManager = DataManager.instance;
         currentWeapon = dataManager.SelectedWeapon;
+        previous_weapon_button.SetActive(true);
+        next_weapon_button.SetActive(true);
         if (currentWeapon == 0)
         {
             previous_weapon_button.SetActive(false);
@@ -103,7 +105,7 @@ public class WeaponSelectionManager : MonoBehaviour
         SetWeaponSelectionPanel(dataManager.SelectedWeapon);
     }
     /// <summary>
-    /// i is the stat bar, 0 to 3, and clicking the bar already selected changes nothing. A cost of
+    /// i is the stat bar, 0 to 3, and shows the selected weapon's cost for it. A cost of
     /// -1 marks a maxed stat and swaps in the max button. Otherwise the upgrade button is disabled
     /// and dimmed to 0.3 alpha while cash is short.
     /// </summary>
@@ -119,32 +121,31 @@ public class WeaponSelectionManager : MonoBehaviour
             return;
         }
 
-        if (selectedUpdateBar != i)
-        { //different update product is selected for the selected weapon
-            upgradeCost = weaponStatsUpdateCost[i];
-            if (upgradeCost == -1)
+        upgradeCost = weaponStatsUpdateCost[i];
+        if (upgradeCost == -1)
+        {
+            upgrade_button.SetActive(false);
+            max_upgrade_button.SetActive(true);
+        }
+        else
+        {
+            upgrade_button.SetActive(true);
+            max_upgrade_button.SetActive(false);
+            upgrade_button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = upgradeCost.ToString();
+            if (dataManager.TotalCash >= upgradeCost)
             {
-                upgrade_button.SetActive(false);
-                max_upgrade_button.SetActive(true);
+                upgrade_button.GetComponent<Button>().interactable = true;
+                upgrade_button.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 1;
             }
             else
             {
-                upgrade_button.SetActive(true);
-                max_upgrade_button.SetActive(false);
-                upgrade_button.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = upgradeCost.ToString();
-                if (dataManager.TotalCash >= upgradeCost)
-                {
-                    upgrade_button.GetComponent<Button>().interactable = true;
-                    upgrade_button.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 1;
-                }
-                else
-                {
-                    upgrade_button.GetComponent<Button>().interactable = false;
-                    upgrade_button.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 0.3f;
-                }
+                upgrade_button.GetComponent<Button>().interactable = false;
+                upgrade_button.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 0.3f;
             }
-            SetSelectedUpdateBar(i);
         }
+        // A bar clicked again, as after a weapon switch, keeps its highlight.
+        if (selectedUpdateBar != i)
+            SetSelectedUpdateBar(i);
     }
     /// <summary>
     /// Shows only the chosen weapon's side model, gives the equip button its equipped sprite and
@@ -190,7 +191,7 @@ public class WeaponSelectionManager : MonoBehaviour
             {
                 _isSelectedGunLocked = false;
                 equip_button.SetActive(true);
-                if (currentWeapon == i)
+                if (dataManager.SelectedWeapon == i)
                 {
                     equip_button.GetComponent<Image>().sprite = equip_button_sprite[1];
                 }
@@ -262,7 +263,7 @@ public class WeaponSelectionManager : MonoBehaviour
         if (upgradeCost <= dataManager.TotalCash)
         {
             StartCoroutine(CashCounter(upgradeCost));
-            dataManager.SetWeaponUpdateStats(selectedUpdateBar);
+            dataManager.SetWeaponUpdateStats(selectedUpdateBar, selectedWeapon);
             dataManager.SetWeaponPower(selectedWeapon);
             dataManager.SaveData();
             SetWeaponSelectionPanel(selectedWeapon);
@@ -389,21 +390,21 @@ public class WeaponSelectionManager : MonoBehaviour
         weaponPowerProgress.fillAmount = f;
         weaponCurrentPower_text.text = Mathf.RoundToInt(ws.totalPower * 0.025f + ws.currentPower).ToString();
 
-        for (int i = 0; i < ws.firePowerLevel; i++)
+        for (int i = 0; i < weapon_stats_obj.transform.GetChild(0).transform.GetChild(1).childCount; i++)
         {
-            weapon_stats_obj.transform.GetChild(0).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = true;
+            weapon_stats_obj.transform.GetChild(0).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = i < ws.firePowerLevel;
         }
-        for (int i = 0; i < ws.fireRateLevel; i++)
+        for (int i = 0; i < weapon_stats_obj.transform.GetChild(1).transform.GetChild(1).childCount; i++)
         {
-            weapon_stats_obj.transform.GetChild(1).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = true;
+            weapon_stats_obj.transform.GetChild(1).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = i < ws.fireRateLevel;
         }
-        for (int i = 0; i < ws.reloadTimeLevel; i++)
+        for (int i = 0; i < weapon_stats_obj.transform.GetChild(2).transform.GetChild(1).childCount; i++)
         {
-            weapon_stats_obj.transform.GetChild(2).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = true;
+            weapon_stats_obj.transform.GetChild(2).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = i < ws.reloadTimeLevel;
         }
-        for (int i = 0; i < ws.clipSizeLevel; i++)
+        for (int i = 0; i < weapon_stats_obj.transform.GetChild(3).transform.GetChild(1).childCount; i++)
         {
-            weapon_stats_obj.transform.GetChild(3).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = true;
+            weapon_stats_obj.transform.GetChild(3).transform.GetChild(1).transform.GetChild(i).GetComponent<Image>().enabled = i < ws.clipSizeLevel;
         }
 
         weaponUpdateValue = dataManager.GetWeaponUpdateValueChange(index);

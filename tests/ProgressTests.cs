@@ -14,7 +14,7 @@ namespace Tests
             Data.TotalGold = 56;
             Data.GunUnlocked(2);
             Data.SelectedWeapon = 2;
-            Data.SetWeaponUpdateStats(0);
+            Data.SetWeaponUpdateStats(0, 2);
             Data.SetWeaponPower(2);
             Data.AvailableGernadeAmount = 7;
             Data.AvailableHealthkitAmount = 8;
@@ -22,7 +22,11 @@ namespace Tests
             Data.TutorialLevel = 3;
             Data.VolumeState = false;
             Data.SensitivityState = 2;
-            Data.UpdatePlayerData(3, 0, true);
+            for (int level = 0; level < 4; level++)
+            {
+                Data.CurrentLevel = level;
+                Data.UpdatePlayerData(3, 0, true);
+            }
             Data.SaveData();
             Assert.True(File.Exists(dataPath + "/playerinfo.dat"));
 
@@ -37,7 +41,25 @@ namespace Tests
             Assert.Equal((7, 8, 90), (Data.AvailableGernadeAmount, Data.AvailableHealthkitAmount, Data.AvailableAutofireSecAmount));
             Assert.Equal((3, false, 2), (Data.TutorialLevel, Data.VolumeState, Data.SensitivityState));
             Assert.Equal(3, Data.GetLevelStars(0));
-            Assert.Equal(1, Data.GetUnlockedLevels(0));
+            Assert.Equal((4, 2), (Data.GetUnlockedLevels(0), Data.UnlockedChapters));
+        }
+
+        // A save cut short can't be read: the game starts from the defaults and saves over it.
+        [Fact]
+        public void AnUnreadableSaveStartsFromTheDefaults()
+        {
+            Start(0);
+            Data.TotalGold = 56;
+            Data.SaveData();
+            byte[] save = File.ReadAllBytes(dataPath + "/playerinfo.dat");
+            File.WriteAllBytes(dataPath + "/playerinfo.dat", save[..(save.Length / 2)]);
+
+            Restart(0);
+            Assert.Equal("0", Text("GoldText"));
+            Data.TotalGold = 7;
+            Data.SaveData();
+            Restart(0);
+            Assert.Equal(7, Data.TotalGold);
         }
     }
 }

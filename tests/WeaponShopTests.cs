@@ -74,6 +74,35 @@ namespace Tests
             Assert.True(Shown("MaxUpgradeButton"));
         }
 
+        // A gun browsed but not equipped shows and takes its own stats: pips, cost, upgrade, the
+        // plain equip sprite; a stat bar still selected from the last gun works for it; and the
+        // shop left on another gun and opened again on the one equipped can go back.
+        [Fact]
+        public void BrowsedGunShowsAndUpgradesItsOwnStats()
+        {
+            OpenMenu("WeaponSelectionButton", 5000, 50);
+            Click("FirePowerBar");
+            Click("UpgradeButton");
+            Click("NextWeaponButton");
+            Click("BuyButton");
+            Click("PreviousWeaponButton");
+            Click("NextWeaponButton");
+            Assert.Equal("equip", Find("EquipButton").GetComponent<Image>().sprite.name);
+            Assert.False(Pip("FirePowerPip1"));
+            Click("FirePowerBar");
+            Assert.Equal("700", Text("UpgradeCostText"));
+            Click("UpgradeButton");
+            Assert.Equal((1, 1), (Data.GetSelectiveWeaponStats(0).firePowerLevel, Data.GetSelectiveWeaponStats(1).firePowerLevel));
+
+            Click("EquipButton");
+            Click("PreviousWeaponButton");
+            Click("WeaponBackButton");
+            Engine.Run(0.5f);
+            Click("WeaponSelectionButton");
+            Engine.Run(0.5f);
+            Assert.True(Shown("PreviousWeaponButton"));
+        }
+
         // A locked gun can't be bought with too little gold, and its stats can't be upgraded.
         [Fact]
         public void LockedGunCannotBeBoughtWithTooLittleGoldNorUpgraded()
