@@ -92,7 +92,8 @@ public class EnemyAnimatorController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ends a reload that SetReload started, so reloading is cleared only here.
+	/// Ends a reload that SetReload started; reloading is otherwise cleared only when the enemy is
+	/// disabled for reuse.
 	/// </summary>
 	public void ShootAgain () {
 		animatorController.SetBool (anim_shoot, true);

@@ -286,6 +286,8 @@ public class EnemyController : MonoBehaviour {
 			dist = Vector3.Distance (player.transform.position, transform.position);
 
 			follow = dist < shootDistance;
+			// Melee lasts only while the player stays within attackDistance.
+			canAttack = false;
 
 			if (follow) {
 				if (navAgent.speed < maxNavAgentSpeed) {
@@ -432,5 +434,6 @@ public class EnemyController : MonoBehaviour {
 		isHit = false;
 		playerApproached = false;
 		changePosition = false;
+		reloading = false;
 	}
 }

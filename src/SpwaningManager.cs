@@ -25,10 +25,9 @@ public class SpwaningManager : MonoBehaviour
 			if(item.waveID == waveID)
 			{
 
-				System.Random rand = new System.Random();
 				// Upper bound is exclusive, so any index is valid; an empty position array would
 				// throw here.
-				int index = rand.Next(0, item.position.Length);
+				int index = Random.Range(0, item.position.Length);
 
 					return item.position[index];
 

@@ -107,5 +107,16 @@ namespace Tests
             Assert.Equal(94, Player.Health);
             Assert.Equal(20, bat.GetComponent<EnemyDamageController>().health);
         }
+
+        [Fact]
+        public void ABatmanFollowsThePlayerWhoRunsOnOutOfItsReach()
+        {
+            StartLevel();
+            GameObject bat = Object.Instantiate(global::Enemies.Instant.getEnemy(1).enemyPrefab, new Vector3(0, 0, 15), Quaternion.identity);
+            WaitUntil(() => Player.Health < 100, 10);
+            Click("GotItButton");
+            Engine.Run(5);
+            Assert.InRange(Vector3.Distance(bat.transform.position, Player.transform.position), 0, 2);
+        }
     }
 }
