@@ -647,6 +647,7 @@ public class GameUIManager : MonoBehaviour
             stars_images[i].enabled = true;
         }
 
+        dataManager.TotalGold += stars + 1;
         dataManager.UpdatePlayerData(stars, maxCoins, true);
 
         StartCoroutine(FadeInLevelComplete(level_complete_panel, stars, totalGold));
@@ -913,8 +914,8 @@ public class GameUIManager : MonoBehaviour
         counter = 0;
         yield return new WaitForSeconds(0.5f);
 
-        // Gold counts up to stars + 1, one per step, and the exact value is written and added
-        // afterwards.
+        // Gold counts up to stars + 1, one per step, and the exact value is written afterwards;
+        // ShowLevelCompletePanel already added it.
         while (counter < stars + 1)
         {
             counter++;
@@ -927,7 +928,6 @@ public class GameUIManager : MonoBehaviour
         }
 
         gold_text.text = (stars + 1).ToString();
-        dataManager.TotalGold += (stars + 1);
 
         StartCoroutine(CoinsCounter());
 
@@ -1242,13 +1242,13 @@ public class GameUIManager : MonoBehaviour
             // twice.
             level_complete_button.transform.GetChild(1).gameObject.SetActive(false);
 
-            dataManager.TotalGold += stars;
+            dataManager.TotalGold += stars + 1;
             dataManager.TotalCash += maxCoins;
             
-            // The values are doubled after the current amounts are credited. GoldCounter then
-            // counts and credits stars + 1, and its chained CoinsCounter shows maxCoins, using
-            // the doubled values.
-            stars = stars * 2;
+            // The level's gold and coins are credited once more, so each is doubled. GoldCounter
+            // then shows stars + 1 (stars is set so that this is twice the first gold), and its
+            // chained CoinsCounter shows maxCoins, doubled.
+            stars = stars * 2 + 1;
             maxCoins = maxCoins * 2;
 
             print("after double reward, stars : " + stars + " , coins : " + maxCoins);

@@ -291,9 +291,10 @@ public class WeaponController : MonoBehaviour {
 			animationController._ReloadGun ();
 		}
 
-		// The enemy layer is tested first; the environment ray runs only when no enemy collider
-		// lies in range.
-		if (Physics.Raycast (fpsCamera.position, fpsCamera.forward, out shooting_hit, range, enemyLayerMask)) {
+		// The enemy branch runs only when an enemy collider is the nearest hit on either layer; else
+		// the environment ray finds what stopped the bullet.
+		if (Physics.Raycast (fpsCamera.position, fpsCamera.forward, out shooting_hit, range, enemyLayerMask | enviromentLayerMask)
+			&& (enemyLayerMask & (1 << shooting_hit.transform.gameObject.layer)) != 0) {
 
 			if (shooting_hit.transform.tag.Equals (targetTag)
 				|| shooting_hit.transform.tag.Equals (headTag)) {

@@ -87,8 +87,8 @@ namespace Tests
             Engine.Run(3);
             Assert.False(Shown("DoubleRewardButton"));
             Assert.Equal("310", Text("CoinsText"));
-            Assert.Equal((2 * gold - 1).ToString(), Text("GoldText"));
-            Assert.Equal(310, Data.TotalCash);
+            Assert.Equal((2 * gold).ToString(), Text("GoldText"));
+            Assert.Equal((310, 2 * gold), (Data.TotalCash, Data.TotalGold));
         }
 
         /// <summary>Job 15: pause stops the level once the menu has faded in, whole though a shot lands

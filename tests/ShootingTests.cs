@@ -108,6 +108,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AWallStopsTheBulletsMeantForAnEnemyBehindIt()
+        {
+            StartLevel();
+            GunmenOnly();
+            Find("Wall").transform.position = new Vector3(0, 0, 10);
+            Arrive();
+            EnemyDamageController enemy = Enemies()[0];
+            Fire(3, Bone(enemy, "Body"));
+            Assert.Equal(100, enemy.health);
+            Assert.True(AnyShown("ConcreteImpact(Clone)"));
+        }
+
+        [Fact]
         public void AutoFireShootsOnlyWhileAnEnemyIsInSight()
         {
             StartLevel(() => Data.AvailableAutofireSecAmount = 60);
