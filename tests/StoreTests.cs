@@ -98,5 +98,19 @@ namespace Tests
             Assert.Equal((45, 0, 2), (Data.AvailableAutofireSecAmount, Data.TotalGold, Data.AvailableGernadeAmount));
             Assert.Equal("45", Text("StoreAutofireText"));
         }
+
+        // After an auto-fire purchase, another item's confirmation shows only its own image.
+        [Fact]
+        public void ConfirmationAfterAnAutofirePurchaseShowsOnlyTheNewItem()
+        {
+            OpenMenu("StoreButton", 0, 20);
+            Click("ItemsTabButton");
+            Buy("AutofirePackButton");
+
+            Click("GrenadePackButton");
+
+            Assert.True(Shown("ConfirmGrenadeImage"));
+            Assert.False(Shown("ConfirmAutofireImage"));
+        }
     }
 }
