@@ -58,6 +58,12 @@ public class SelectionSceneManager : MonoBehaviour
         cashText.text = dataManager.TotalCash.ToString();
         goldText.text = dataManager.TotalGold.ToString();
     }
+
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoCompleted;
+    }
+
     private void Update()
     {
         // Polls every frame until an ad is reported ready, then stops. After that the flag stays

@@ -95,6 +95,24 @@ namespace Tests
             Assert.False(Shown("RewardedVideoPanel"));
         }
 
+        // A video watched after the menus are left and loaded again pays its gold once.
+        [Fact]
+        public void AVideoAfterTheMenusAreLoadedAgainPaysOnce()
+        {
+            Start(0);
+            Click("FreeGoldButton");
+            Click("WatchRewardedVideoButton");
+            Engine.Frame();
+            Start(0);
+
+            Click("FreeGoldButton");
+            Click("WatchRewardedVideoButton");
+            Engine.Frame();
+
+            Assert.Equal(10, Data.TotalGold);
+            Assert.Equal("10", Text("GoldText"));
+        }
+
         // Confirming the exit quits the application, and what the screens changed (a gun bought
         // and equipped, video gold) is saved as the app leaves, after a level too (whose return
         // to the menus brings another DataManager).
