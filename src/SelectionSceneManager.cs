@@ -66,8 +66,8 @@ public class SelectionSceneManager : MonoBehaviour
 
     private void Update()
     {
-        // Polls every frame until an ad is reported ready, then stops. After that the flag stays
-        // true for the rest of this scene.
+        // Polls every frame until an ad is reported ready, then stops. Showing a video starts the
+        // polling again.
         if(_checkForRewardedVideo)
         {
             _isRewardedVideoAvailable = ConsoliAds.Instance.IsRewardedVideoAvailable(7);
@@ -119,6 +119,7 @@ public class SelectionSceneManager : MonoBehaviour
         if (_isRewardedVideoAvailable)
         {
             ConsoliAds.Instance.ShowRewardedVideo(7);
+            _checkForRewardedVideo = true;
         }
         else if (Application.internetReachability == NetworkReachability.NotReachable)
         {
