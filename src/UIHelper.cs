@@ -35,11 +35,15 @@ public class UIHelper : MonoBehaviour
 
     public void FadeIn(GameObject gameObject)
     {
-        // Stops the previous fade-in so two never step the shared canvasGroupFadeIn. A fade-in and
-        // a fade-out are tracked apart and can still overlap.
+        // Stops the previous fade-in so two never step the shared canvasGroupFadeIn, and a fade-out
+        // of this same panel so the two don't step its alpha against each other.
         if (lastFadeinCoroutine != null)
         {
             StopCoroutine(lastFadeinCoroutine);
+        }
+        if (lastFadeoutCoroutine != null && canvasGroupFadeout == gameObject.GetComponent<CanvasGroup>())
+        {
+            StopCoroutine(lastFadeoutCoroutine);
         }
         lastFadeinCoroutine = StartCoroutine(CanvasGroupFadeIn(gameObject));
     }
@@ -49,6 +53,10 @@ public class UIHelper : MonoBehaviour
         if (lastFadeoutCoroutine != null)
         {
             StopCoroutine(lastFadeoutCoroutine);
+        }
+        if (lastFadeinCoroutine != null && canvasGroupFadeIn == gameObject.GetComponent<CanvasGroup>())
+        {
+            StopCoroutine(lastFadeinCoroutine);
         }
         lastFadeoutCoroutine = StartCoroutine(CanvasGroupFadeOut(gameObject));
     }
