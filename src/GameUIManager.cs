@@ -194,6 +194,11 @@ public class GameUIManager : MonoBehaviour
         instance = this;
     }
 
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoCompleted;
+    }
+
     void Start()
     {
         // Rewarded placement 7 is used for both revive and double reward. Both flows share this
