@@ -15,7 +15,7 @@ namespace Tests
             Assert.Equal(nearest.Length, nearest.Distinct().Count());
         }
 
-        /// <summary>Job 11: the wave's gunmen take separate waypoints and shoot the player; a killed
+        /// <summary>The wave's gunmen take separate waypoints and shoot the player; a killed
         /// gunman falls, another comes at once, and the body is gone a few seconds later.</summary>
         [Fact]
         public void GunmenHoldSeparateWaypointsShootThePlayerAndAKilledOneIsReplaced()

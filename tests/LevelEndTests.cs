@@ -16,7 +16,7 @@ namespace Tests
             for (int i = 0; i < 5; i++) Kill(head: i == 0);
         }
 
-        /// <summary>Job 14: the fifth kill completes level 0; stars, 155 coins (100 + 5 a kill + 10 a
+        /// <summary>The fifth kill completes level 0; stars, 155 coins (100 + 5 a kill + 10 a
         /// headshot + 20) and stars + 1 gold are counted and saved with the progress.</summary>
         [Fact]
         public void KillingTheObjectiveCompletesTheLevelWithStarsRewardsAndSavedProgress()
@@ -91,7 +91,7 @@ namespace Tests
             Assert.Equal((310, 2 * gold), (Data.TotalCash, Data.TotalGold));
         }
 
-        /// <summary>Job 15: pause stops the level once the menu has faded in, whole though a shot lands
+        /// <summary>Pause stops the level once the menu has faded in, whole though a shot lands
         /// meanwhile; resume lets it run.</summary>
         [Fact]
         public void PauseFreezesTheLevelAndResumeLetsItRunAgain()
@@ -151,7 +151,7 @@ namespace Tests
             Assert.Contains("Ad: interstitial 6", log);
         }
 
-        /// <summary>Job 16: completing logs the analytics event at once and shows an interstitial
+        /// <summary>Completing logs the analytics event at once and shows an interstitial
         /// once the rewards are counted.</summary>
         [Fact]
         public void LevelCompleteLogsItsEventAndShowsAnInterstitialAfterTheRewards()

@@ -6,7 +6,7 @@ namespace Tests
 {
     public class LevelTests : Gameplay
     {
-        /// <summary>Job 9: an unlocked mission's button starts it (later ones can't be clicked): the
+        /// <summary>An unlocked mission's button starts it (later ones can't be clicked): the
         /// level, barrel and gun for the saved progress, the objective, then the run to position and
         /// the first wave.</summary>
         [Fact]
@@ -39,7 +39,7 @@ namespace Tests
             Assert.Equal(3, Engine.Objects.Count(go => go.activeInHierarchy && go.GetComponent<EnemyController>() != null));
         }
 
-        /// <summary>Job 9, first mission on a fresh save: a drag on the pad passes "Drag to aim", held
+        /// <summary>First mission on a fresh save: a drag on the pad passes "Drag to aim", held
         /// fire passes "Hold to shoot", then the mission's objective shows.</summary>
         [Fact]
         public void TheTutorialIsPassedByADragThenHeldFireBeforeTheObjective()

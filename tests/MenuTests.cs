@@ -14,7 +14,7 @@ namespace Tests
 
         static float Turned(float from, float to) { return ((to - from) % 360 + 540) % 360 - 180; }
 
-        // Job 5: sound switched off, sensitivity set high, the panel closed.
+        // Sound switched off, sensitivity set high, the panel closed.
         [Fact]
         public void SettingsSwitchSoundAndSetSensitivity()
         {
@@ -59,7 +59,7 @@ namespace Tests
             Assert.Equal("sensitivity_unselected", Sprite("SensitivityLowButton"));
         }
 
-        // Job 6: the top bar's store and exit panels, the weapon and mission panels in
+        // The top bar's store and exit panels, the weapon and mission panels in
         // turn, and a rewarded video that pays the gold it offered.
         [Fact]
         public void MenusOpenAndCloseTheirPanelsAndAVideoPaysTheGoldOffered()
@@ -169,7 +169,7 @@ namespace Tests
             Assert.True(Shown("OfflineMessage"));
         }
 
-        // Job 7: the sidebar's links open their addresses.
+        // The sidebar's links open their addresses.
         [Fact]
         public void SidebarLinksOpenTheirAddresses()
         {
@@ -189,7 +189,7 @@ namespace Tests
                 Assert.Contains("OpenURL: https://example.com/" + page + Environment.NewLine, output.ToString());
         }
 
-        // Job 8: the gun model spins when idle, stays still under a still finger, turns with a
+        // The gun model spins when idle, stays still under a still finger, turns with a
         // swipe either way and spins again once released; the glow turns and pulses between 0.5 and 1.
         [Fact]
         public void ShowcaseSpinsWhenIdleTurnsWithASwipeAndTheGlowPulses()

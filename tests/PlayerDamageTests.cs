@@ -8,7 +8,7 @@ namespace Tests
     {
         static Image HealthBar { get { return Find("HealthBar").GetComponent<Image>(); } }
 
-        /// <summary>Job 12: enemy fire drains the health bar; at 0 time stops and the revive offer
+        /// <summary>Enemy fire drains the health bar; at 0 time stops and the revive offer
         /// shows the gold; OK spends 10 gold and the player fights on at full health.</summary>
         [Fact]
         public void EnemyFireDrainsTheHealthBarAndDeathOffersARevive()

@@ -10,7 +10,7 @@ namespace Tests
 
         static float Fill(string name) { return Find(name).GetComponent<Image>().fillAmount; }
 
-        /// <summary>Job 13: a grenade flies from the stock and explodes; the last health kit heals the
+        /// <summary>A grenade flies from the stock and explodes; the last health kit heals the
         /// wounded player and its button goes off; auto-fire takes over the shoot button.</summary>
         [Fact]
         public void PowerUpsInALevelSpendTheStock()

@@ -34,7 +34,7 @@ namespace Tests
             Engine.Run(2.1f);
         }
 
-        // Job 3: the free spin, a paid spin whose price then doubles, a video that gives a
+        // The free spin, a paid spin whose price then doubles, a video that gives a
         // free spin back at the price of 2, and the prizes kept after a restart.
         [Fact]
         public void WheelGivesAFreeSpinSellsSpinsAtADoublingPriceAndSavesThePrizes()

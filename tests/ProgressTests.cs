@@ -5,7 +5,7 @@ namespace Tests
 {
     public class ProgressTests : Game
     {
-        // Job 1: what is saved to playerinfo.dat is what the next start of the game loads.
+        // What is saved to playerinfo.dat is what the next start of the game loads.
         [Fact]
         public void SavedProgressIsLoadedOnTheNextStart()
         {

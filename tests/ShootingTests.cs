@@ -6,7 +6,7 @@ namespace Tests
 {
     public class ShootingTests : Gameplay
     {
-        /// <summary>Job 10: the crosshair reddens on an enemy; holding shoot fires 15 a second from the
+        /// <summary>The crosshair reddens on an enemy; holding shoot fires 15 a second from the
         /// clip; five body shots kill; the barrel behind is spared.</summary>
         [Fact]
         public void HoldingShootOnAnEnemyInSightFiresAtTheFireRateAndKillsIt()
@@ -28,7 +28,7 @@ namespace Tests
             Assert.True(Find("ExplosiveBarrel").GetComponent<MeshRenderer>().enabled);
         }
 
-        /// <summary>Job 9 and 10: a drag up on the pad lifts the sight onto the nearest helmet; the helmet
+        /// <summary>A drag up on the pad lifts the sight onto the nearest helmet; the helmet
         /// takes the first shot, head shots kill, the medal comes only with the killing one.</summary>
         [Fact]
         public void ADragUpAimsAtAHelmetThatTakesTheFirstShotAndHeadShotsKillWithTheMedal()

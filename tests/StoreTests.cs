@@ -12,7 +12,7 @@ namespace Tests
             Click("ConfirmPurchaseButton");
         }
 
-        // Job 2: cash and gold exchanged both ways, items bought with gold, and a purchase
+        // Cash and gold exchanged both ways, items bought with gold, and a purchase
         // the gold can't cover refused with its message.
         [Fact]
         public void StoreExchangesCurrenciesSellsItemsAndRefusesShortFunds()

@@ -8,7 +8,7 @@ namespace Tests
     {
         static bool Pip(string name) { return Find(name).GetComponent<Image>().enabled; }
 
-        // Job 4: a stat upgraded with cash (the top bar shows what is left), the next gun bought
+        // A stat upgraded with cash (the top bar shows what is left), the next gun bought
         // with gold and equipped, the sidebar showing it, and the bought gun upgraded at once.
         [Fact]
         public void ShopUpgradesAStatBuysTheNextGunAndEquipsIt()
