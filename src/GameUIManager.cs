@@ -13,12 +13,12 @@ public class GameUIManager : MonoBehaviour
 
     #region Serialize Fields
 
-    [HeaderAttribute("Dialouge Panel")]
+    [Header("Dialouge Panel")]
     [SerializeField] private GameObject dialougePanel;
     [SerializeField] private TextMeshProUGUI dialougeText;
     [SerializeField] private string[] levelObjective;
 
-    [HeaderAttribute("Gameplay")]
+    [Header("Gameplay")]
     [SerializeField] private GameObject objectiveCompleteBadge;
     [SerializeField] private GameObject shootButton;
     [SerializeField] private GameObject crosshair;
@@ -34,30 +34,30 @@ public class GameUIManager : MonoBehaviour
     [SerializeField] private TextMeshProUGUI txt_clip_size;
     [SerializeField] private GameObject headshot_medal;
 
-    [HeaderAttribute("Level Pause")]
+    [Header("Level Pause")]
     [SerializeField] private GameObject pause_panel;
     [SerializeField] private GameObject pause_panel_button;
     [SerializeField] private Image[] levelObjectives_bg;
 
-    [HeaderAttribute("Level Complete")]
+    [Header("Level Complete")]
     [SerializeField] private GameObject level_complete_panel;
     [SerializeField] private GameObject level_complete_button;
     [SerializeField] private Image[] stars_images;
     [SerializeField] private TextMeshProUGUI coins_text;
     [SerializeField] private TextMeshProUGUI gold_text;
 
-    [HeaderAttribute("Level Failed")]
+    [Header("Level Failed")]
     [SerializeField] private GameObject level_failed_panel;
     [SerializeField] private GameObject level_failed_button;
     [SerializeField] private GameObject blood_effect_image;
 
-    [HeaderAttribute("Free Health")]
+    [Header("Free Health")]
     [SerializeField] private GameObject free_health_panel;
     [SerializeField] private GameObject freeHealthOkButton;
     [SerializeField] private TextMeshProUGUI freeHealthGoldText;
     [SerializeField] private GameObject negativeFeedbackPanel;
 
-    [HeaderAttribute("Loading")]
+    [Header("Loading")]
     [SerializeField] private GameObject loading_panel;
 
     #endregion
@@ -152,9 +152,9 @@ public class GameUIManager : MonoBehaviour
      void OnEnable()
     {
         dataManager = DataManager.instance;
-        // This reduces to 1 / delayInGernadeThrow, and line 389 inverts it back, so the cooldown
-        // in seconds equals delayInGernadeThrow. For example, a delay of 3 gives 1/3 here and 1 /
-        // (1/3) = 3 seconds there.
+        // This reduces to 1 / delayInGernadeThrow, and OnGernadeButton inverts it back, so the
+        // cooldown in seconds equals delayInGernadeThrow. For example, a delay of 3 gives 1/3 here
+        // and 1 / (1/3) = 3 seconds there.
         gernadeThrowDelay = delayInGernadeThrow / (delayInGernadeThrow * delayInGernadeThrow);
 
         // This runs in OnEnable, so DataManager.instance must already be set when this object is
@@ -622,12 +622,12 @@ public class GameUIManager : MonoBehaviour
 
         // Reward = 100 base + 5 per kill + 10 per headshot + the level reward. For example, 12
         // kills, 3 headshots and a reward of 50 give 100 + 60 + 30 + 50 = 240.
-        int totalGold = 100;
-        totalGold = totalGold +  (enemiesKill * 5);
-        totalGold = totalGold + (headshotCount * 10);
-        totalGold = totalGold + dataManager.GetLevelReward();
+        int totalCoins = 100;
+        totalCoins = totalCoins +  (enemiesKill * 5);
+        totalCoins = totalCoins + (headshotCount * 10);
+        totalCoins = totalCoins + dataManager.GetLevelReward();
 
-        maxCoins = totalGold;
+        maxCoins = totalCoins;
 
         dataManager.TotalHeadshot += headshotCount;
         dataManager.TotalKill += enemiesKill;
@@ -655,7 +655,7 @@ public class GameUIManager : MonoBehaviour
         dataManager.TotalGold += stars + 1;
         dataManager.UpdatePlayerData(stars, maxCoins, true);
 
-        StartCoroutine(FadeInLevelComplete(level_complete_panel, stars, totalGold));
+        StartCoroutine(FadeInLevelComplete(level_complete_panel, stars, totalCoins));
     }
     
     public void ShowFreeHealth()
@@ -1095,12 +1095,12 @@ public class GameUIManager : MonoBehaviour
         GameObject textObj = objectPooler.GetPooledObject(floatingTextTag);
 
         //convert location to screen position
-        Vector2 viewPortPoint = Camera.main.WorldToScreenPoint(location);
+        Vector2 screenPoint = Camera.main.WorldToScreenPoint(location);
 
         // worldPositionStays is false, so the pooled text takes the canvas's space before its
         // screen position is set.
         textObj.transform.SetParent(canvas.transform, false);
-        textObj.transform.position = viewPortPoint;
+        textObj.transform.position = screenPoint;
         // i picks which of the three child variants is shown. A value outside 0 to 2 hides all of
         // them.
         for (int j = 0; j < 3; j++)
@@ -1166,10 +1166,7 @@ public class GameUIManager : MonoBehaviour
 
         // Health is taken as 0 to 100 and turned into a fill rounded to two places. For example,
         // 73.456 gives 0.73.
-        float value = current_health / (float)100.0;
-        float val = (float)Math.Round(value, 2);
-
-        health_bar.fillAmount = val;
+        health_bar.fillAmount = (float)Math.Round(current_health / 100f, 2);
 
         if (lastRoutine != null)
         {
