@@ -267,9 +267,7 @@ public class WeaponSelectionManager : MonoBehaviour
             dataManager.SetWeaponPower(selectedWeapon);
             dataManager.SaveData();
             SetWeaponSelectionPanel(selectedWeapon);
-            float power = dataManager.GetWeaponPower(selectedWeapon);
-            float f = power / 1f;
-            weaponPowerProgress.fillAmount = f;
+            weaponPowerProgress.fillAmount = dataManager.GetWeaponPower(selectedWeapon);
 
             upgradeCost = weaponStatsUpdateCost[selectedUpdateBar];
             if (upgradeCost == -1)
@@ -385,9 +383,7 @@ public class WeaponSelectionManager : MonoBehaviour
             default:
                 break;
         }
-        float power = dataManager.GetWeaponPower(index);
-        float f = power / 1f;
-        weaponPowerProgress.fillAmount = f;
+        weaponPowerProgress.fillAmount = dataManager.GetWeaponPower(index);
         weaponCurrentPower_text.text = Mathf.RoundToInt(ws.totalPower * 0.025f + ws.currentPower).ToString();
 
         for (int i = 0; i < weapon_stats_obj.transform.GetChild(0).transform.GetChild(1).childCount; i++)
