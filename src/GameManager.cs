@@ -139,15 +139,15 @@ public class GameManager : MonoBehaviour {
 		dataManager = DataManager.instance;
 		// The level and barrel arrays are indexed by the same CurrentLevel value, so they must
 		// stay the same length and in matching order; an index past either end throws here.
-		Instantiate (levels [dataManager.CurrentLevel], new Vector3 (0, 0, 0), Quaternion.identity);
-		Instantiate (levelBarrel [dataManager.CurrentLevel], new Vector3 (0, 0, 0), Quaternion.identity);
+		Instantiate (levels [dataManager.CurrentLevel], Vector3.zero, Quaternion.identity);
+		Instantiate (levelBarrel [dataManager.CurrentLevel], Vector3.zero, Quaternion.identity);
 
 		// Runs after the level is instantiated, so a player placed in the level prefab can be
 		// found; a missing tag returns null and the next GetComponent call throws.
 		playerHolder = GameObject.FindGameObjectWithTag ("PlayerHolder");
 		player = GameObject.FindGameObjectWithTag ("Player");
 		playerDestinationController = playerHolder.GetComponent<DestinationController> ();
-        objectPooler = base.GetComponent<ObjectPooler>();
+        objectPooler = GetComponent<ObjectPooler>();
 		// The child index under GunsParent is the saved weapon index, so the gun children must
 		// keep the same order as the weapon arrays in PlayerData.
 		GameObject.FindGameObjectWithTag ("GunsParent").transform.GetChild (dataManager.SelectedWeapon).gameObject.SetActive (true);

@@ -11,7 +11,7 @@ public class SwipeManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 	private Vector2 m_PreviousTouchPos;
 
 	private Vector3 m_PreviousMouse;
-	private Vector3 m_Center = new Vector3 (0.0f, 0.0f, 0.0f);
+	private Vector3 m_Center = Vector3.zero;
 	private int m_Id = -1;
 
 	WeaponRotation weaponRotation;
