@@ -647,7 +647,7 @@ public class DataManager : MonoBehaviour
         data.userConsentTaken = this.userConsentTaken;
         data.gdprStatus = gdprStatus;
         Array.Copy(this.rewardAchievedStatus, data.rewardAchievedStatus, 6);
-        Array.Copy(this.weaponPower, data.weaponPower, 3);
+        Array.Copy(this.weaponPower, data.weaponPower, totalWeapon);
 
         for (int i = 0; i < unlockedLevels.Length; i++)
         {
@@ -712,7 +712,7 @@ public class DataManager : MonoBehaviour
             this.userConsentTaken = data.userConsentTaken;
             gdprStatus = data.gdprStatus;
             Array.Copy(data.rewardAchievedStatus, this.rewardAchievedStatus, 6);
-            Array.Copy(data.weaponPower, this.weaponPower, 3);
+            Array.Copy(data.weaponPower, this.weaponPower, totalWeapon);
 
 
             for (int i = 0; i < data.unlockedLevels.Length; i++)
@@ -823,7 +823,7 @@ public class DataManager : MonoBehaviour
     public void UpdatePlayerData(int stars, int coinsEarned, bool success = false)
     {
         cash += coinsEarned;
-        if (success && unlockedLevels[0] == currentLevel && currentLevel < 10)
+        if (success && unlockedLevels[0] == currentLevel && currentLevel < totalLevel)
             unlockedLevels[0]++;
         CheckChaptersStatus();
         int total = 0;
